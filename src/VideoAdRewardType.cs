@@ -1,0 +1,8 @@
+/// <summary>
+/// DoubleCoins is zero, so an unassigned field defaults to it.
+/// </summary>
+public enum VideoAdRewardType
+{
+    DoubleCoins,
+    SimpleReward
+}
