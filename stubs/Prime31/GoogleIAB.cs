@@ -1,0 +1,138 @@
+// Stands in for Prime31's Google Play billing plug-in (Android): the calls StoreHandler makes to the store.
+// No store is reached: unless a test gives it products, billing is not supported and nothing is sold or paid.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Prime31
+{
+	public static class GoogleIAB
+	{
+		// Google Play's billing response codes for the failures this store can have.
+		private const int RESPONSE_USER_CANCELED = 1;
+		private const int RESPONSE_BILLING_UNAVAILABLE = 3;
+		private const int RESPONSE_ITEM_UNAVAILABLE = 4;
+		private const int RESPONSE_ITEM_ALREADY_OWNED = 7;
+
+		// Products on sale (id -> price) and the purchases the player owns, in order.
+		private static readonly Dictionary<string, string> d_products = new Dictionary<string, string>();
+		private static readonly List<GooglePurchase> l_owned = new List<GooglePurchase>();
+		// Whether init found billing supported.
+		private static bool b_setUp;
+
+		// Only tests set this: whether the player pays for what is asked (default false: every purchase fails).
+		public static bool approvePurchases;
+
+		// Only tests call this: the store sells the product at that price (e.g. "0,99 €"). With at least one
+		// product, init reports billing supported. Set them before init.
+		public static void SetProduct( string productId, string price )
+		{
+			d_products[productId] = price;
+		}
+
+		// Only tests call this: the player already owns the product (bought earlier, not consumed).
+		public static void SetOwned( string productId )
+		{
+			if( FindOwned( productId ) == null ) l_owned.Add( new GooglePurchase( productId ) );
+		}
+
+		// For tests to read: the ids of the purchases the player owns now, in the order they were bought.
+		public static IReadOnlyList<string> owned
+		{
+			get
+			{
+				List<string> ids = new List<string>();
+				foreach( GooglePurchase purchase in l_owned ) ids.Add( purchase.productId );
+				return ids;
+			}
+		}
+
+		// Only tests call this: no products, nothing owned, purchases not approved, not set up, and every
+		// GoogleIABManager listener dropped (scripts destroyed by Engine.Reset never unsubscribed).
+		public static void Reset()
+		{
+			d_products.Clear();
+			l_owned.Clear();
+			approvePurchases = false;
+			b_setUp = false;
+			GoogleIABManager.ClearListeners();
+		}
+
+		// Connects to the store. The licence key would sign its answers; nothing here makes or checks one.
+		// Raises billingSupportedEvent if the store sells anything, else billingNotSupportedEvent.
+		public static void init( string publicKey )
+		{
+			b_setUp = d_products.Count > 0;
+
+			if( b_setUp ) GoogleIABManager.RaiseBillingSupported();
+			else GoogleIABManager.RaiseBillingNotSupported( "Billing service unavailable on this device" );
+		}
+
+		// Asks the store about the given products: raises queryInventorySucceededEvent with the owned purchases
+		// and the products on sale among them (unknown ids are left out), or queryInventoryFailedEvent before
+		// billing is set up.
+		public static void queryInventory( string[] skus )
+		{
+			if( !b_setUp )
+			{
+				GoogleIABManager.RaiseQueryInventoryFailed( "Billing is not set up" );
+				return;
+			}
+
+			List<GooglePurchase> purchases = new List<GooglePurchase>();
+			List<GoogleSkuInfo> skuInfos = new List<GoogleSkuInfo>();
+			foreach( string sku in skus )
+			{
+				GooglePurchase purchase = FindOwned( sku );
+				if( purchase != null ) purchases.Add( purchase );
+
+				string price;
+				if( d_products.TryGetValue( sku, out price ) ) skuInfos.Add( new GoogleSkuInfo( sku, price ) );
+			}
+
+			GoogleIABManager.RaiseQueryInventorySucceeded( purchases, skuInfos );
+		}
+
+		// Buys the product: if billing is set up, it is on sale, not owned yet and the player pays, the player
+		// owns it and purchaseSucceededEvent is raised; otherwise purchaseFailedEvent with the response code.
+		public static void purchaseProduct( string sku )
+		{
+			if( !b_setUp )
+				GoogleIABManager.RaisePurchaseFailed( "Billing is not set up", RESPONSE_BILLING_UNAVAILABLE );
+			else if( !d_products.ContainsKey( sku ) )
+				GoogleIABManager.RaisePurchaseFailed( "Item unavailable: " + sku, RESPONSE_ITEM_UNAVAILABLE );
+			else if( FindOwned( sku ) != null )
+				GoogleIABManager.RaisePurchaseFailed( "Item already owned: " + sku, RESPONSE_ITEM_ALREADY_OWNED );
+			else if( !approvePurchases )
+				GoogleIABManager.RaisePurchaseFailed( "Purchase not paid: " + sku, RESPONSE_USER_CANCELED );
+			else
+			{
+				GooglePurchase purchase = new GooglePurchase( sku );
+				l_owned.Add( purchase );
+				Debug.Log( "GoogleIAB -- bought " + sku + " for " + d_products[sku] );
+				GoogleIABManager.RaisePurchaseSucceeded( purchase );
+			}
+		}
+
+		// Uses up an owned purchase (it can be bought again): consumePurchaseSucceededEvent, or
+		// consumePurchaseFailedEvent if the player does not own it.
+		public static void consumeProduct( string sku )
+		{
+			GooglePurchase purchase = FindOwned( sku );
+			if( purchase == null )
+			{
+				GoogleIABManager.RaiseConsumePurchaseFailed( "Item not owned: " + sku );
+				return;
+			}
+
+			l_owned.Remove( purchase );
+			GoogleIABManager.RaiseConsumePurchaseSucceeded( purchase );
+		}
+
+		private static GooglePurchase FindOwned( string sku )
+		{
+			foreach( GooglePurchase purchase in l_owned )
+				if( purchase.productId == sku ) return purchase;
+			return null;
+		}
+	}
+}
