@@ -12,7 +12,16 @@ public enum CollectibleSound {
 public enum ContainerShipType {
 	Gold,
 	Gem,
-	Helmet
+	Helmet,
+	Total
+}
+
+public enum ContainerShipPart {
+	Part_1,
+	Part_2,
+	Part_3,
+	Part_4,
+	Total
 }
 
 /// <summary>
@@ -31,8 +40,8 @@ public enum GameMenuSound {
 	ButtonNo,
 	PopUp,
 	Error,
-	GameWon,
-	GameLost,
+	Win,
+	Lose,
 	Highscore,
 	Thruster,
 	Counter
@@ -86,7 +95,7 @@ public enum ManeuverDirection {
 }
 
 public enum MeteorType {
-	Plain,
+	Regular,
 	Gold,
 	Crystal,
 	Mini,
@@ -343,11 +352,11 @@ public enum RM_State {	//state of the "RocketMessageManger"
 
 public enum RocketSound {
 	DriveMain,
-	DriveManeuver,
-	DriveBrake,
+	Turn,
+	Brake,
 	NoLaser,
 	Laser,
-	Alarm,
+	OutOfHealth,
 	Explosion
 }
 
