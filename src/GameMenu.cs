@@ -84,8 +84,7 @@ public class GameMenu : MonoBehaviour
 	public delegate void SimpleDelegate();
 
 	/// <summary>
-	/// Raised before every screen change; BtnContinueGame raises it without a null check, so at
-	/// least one listener must be subscribed by then.
+	/// Raised before every screen change and on Continue; both callers check for listeners first.
 	/// </summary>
 	public static event SimpleDelegate onPageDismissed;
 
@@ -674,7 +673,8 @@ public class GameMenu : MonoBehaviour
 
 	public void BtnContinueGame()
 	{
-		onPageDismissed();
+		if (onPageDismissed != null)
+			onPageDismissed();
 		StartCoroutine(ContinueGameCoroutine());
 	}
 

@@ -33,8 +33,8 @@ public class SatelliteIndicator : MonoBehaviour
 		tr_this.parent = LevelHandler.Instance.transform;
 		c_color = o_sprite.color;
 
-		key = "Upgrade_" + UpgradeType.Shield.ToString() + "_" + Rocket.Instance.i_shipID;
-		// Reveal range grows with the stored shield upgrade level, e.g. base 50, step 10, level 3
+		key = "Upgrade_" + UpgradeType.RadarRange.ToString() + "_" + Rocket.Instance.i_shipID;
+		// Reveal range grows with the stored radar upgrade level, e.g. base 50, step 10, level 3
 		// gives 80.
 		f_activeDistance = f_baseDistance + PlayerPrefs.GetInt(key) * f_upgradeStep;
 	}
