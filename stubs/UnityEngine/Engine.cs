@@ -329,6 +329,7 @@ namespace UnityEngine
 				else
 					foreach (Component c in go.m_components.ToArray())
 						if (c is MonoBehaviour mb) { RefreshBehaviour(mb); StopCoroutines(mb, co => true); }
+						else if (c is AudioSource a) a.Stop();
 			}
 		}
 
