@@ -152,8 +152,8 @@ public class GameEnd_Screen : MonoBehaviour
         Collectibles.Instance.SaveCoins();
         Collectibles.Instance.SaveGems();
 
-        // Sync data online
-        Invoke("SyncPlayData", 1f);
+        // Sync data online once Highscore has saved this run's record
+        Invoke("SyncPlayData", 2f);
 	}
 
     /// <summary>
