@@ -113,6 +113,7 @@ public class VideoRecordHandler : MonoBehaviour
 		FeatureHandler.Instance.go_facecamOn.SetActive( false );
 		FeatureHandler.Instance.go_facecamOff.SetActive( true );
 
+		b_facecamEnabled = false;
 		key = "facecamEnabled";
 		PlayerPrefs.SetInt( key, 0 );
 	}
@@ -130,6 +131,7 @@ public class VideoRecordHandler : MonoBehaviour
 			FeatureHandler.Instance.go_facecamOn.SetActive( true );
 			FeatureHandler.Instance.go_facecamOff.SetActive( false );
 
+			b_facecamEnabled = true;
 			key = "facecamEnabled";
 			PlayerPrefs.SetInt( key, 1 );
 		}
