@@ -23,8 +23,18 @@ public static class SceneBuilder
 
 	public static void Register()
 	{
-		Engine.RegisterScene("Loader", () => new GameObject("Loader").AddComponent<Loader>());
+		Engine.RegisterScene("Loader", BuildLoader);
 		Engine.RegisterScene("New", BuildNew);
+	}
+
+	/// <summary>
+	/// Loaded once: the video ad handler keeps itself across loads from here, as its first-load check
+	/// expects (a copy in "New" would come back with every reload).
+	/// </summary>
+	static void BuildLoader()
+	{
+		new GameObject("Loader").AddComponent<Loader>();
+		new GameObject("VideoAdHandler").AddComponent<VideoAdHandler>();
 	}
 
 	#region Scene "New"
@@ -70,7 +80,6 @@ public static class SceneBuilder
 		StoreHandler o_store = Add<StoreHandler>("StoreHandler", null);
 		o_store.i_gemPackValues = new[] { 10, 50, 120 };
 		o_store.i_coinPackValues = new[] { 1000, 5000, 12000 };
-		Add<VideoAdHandler>("VideoAdHandler", null);
 		VideoRecordHandler o_rec = Add<VideoRecordHandler>("VideoRecordHandler", null);
 		SocialHandler o_social = Add<SocialHandler>("SocialHandler", null);
 		o_social.t_sharePic = new Texture2D(512, 512);
