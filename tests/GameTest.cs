@@ -27,14 +27,14 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// Loads "New" as the Loader does; by default the tutorial is already done.
+	/// Starts as the game does: "Loader", which loads "New"; by default the tutorial is already done.
 	/// </summary>
 	protected void Load(bool ab_tutorialDone = true)
 	{
 		if (ab_tutorialDone && !PlayerPrefs.HasKey("TutorialLevel"))
 			PlayerPrefs.SetInt("TutorialLevel", 0);
-		Application.LoadLevel("New");
-		Engine.Run(1f);
+		Application.LoadLevel("Loader");
+		Engine.Run(1.5f);
 	}
 
 	/// <summary>
