@@ -204,7 +204,7 @@ public class MenuTests : GameTest
 		Assert.Equal(aen_ratio, Global.o_ratio);
 		Application.LoadLevel("New");
 		Engine.Run(0.5f);
-		Assert.Equal(af_scale, Screen_(MainMenuState.Main).transform.Find("Logo").localScale.x, 3);
+		Assert.Equal(af_scale, GameObject.Find("Logo").transform.localScale.x, 3);
 	}
 
 	[Theory]

@@ -211,7 +211,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(src.m_gameObject.name, src is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
 			go.tag = src.m_gameObject.tag;
-			go.layer = src.m_gameObject.layer;
 			go.m_activeSelf = src.m_gameObject.m_activeSelf;
 			go.transform.CopyLocal(src);
 			if (parent != null) go.transform.SetParent(parent, false);
@@ -328,7 +327,7 @@ namespace UnityEngine
 				if (go.activeInHierarchy) WakeObject(go);
 				else
 					foreach (Component c in go.m_components.ToArray())
-						if (c is MonoBehaviour mb) { RefreshBehaviour(mb); StopCoroutines(mb, co => true); }
+						if (c is MonoBehaviour mb) { RefreshBehaviour(mb); StopCoroutines(mb); }
 						else if (c is AudioSource a) a.Stop();
 			}
 		}
@@ -361,7 +360,7 @@ namespace UnityEngine
 					if (mb.m_started || mb.m_destroyed || !mb.m_onEnabled) continue;
 					mb.m_started = true;
 					object o_rv = Call(mb, "Start", null);
-					if (o_rv is IEnumerator e) StartCoroutine(mb, e, null);
+					if (o_rv is IEnumerator e) StartCoroutine(mb, e);
 				}
 			}
 		}
@@ -423,7 +422,7 @@ namespace UnityEngine
 		static void EndBehaviour(MonoBehaviour mb)
 		{
 			if (mb.m_onEnabled) { mb.m_onEnabled = false; Send(mb, "OnDisable", null); }
-			StopCoroutines(mb, co => true);
+			StopCoroutines(mb);
 			s_invokes.RemoveAll(i => i.owner == (object)mb);
 			if (mb.m_awoken) Send(mb, "OnDestroy", null);
 		}
@@ -537,24 +536,24 @@ namespace UnityEngine
 
 		#region Coroutines
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
 			if (!mb.m_gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { m_owner = mb, m_methodName = methodName };
+			Coroutine co = new Coroutine { m_owner = mb };
 			co.m_stack.Push(routine);
 			s_coroutines.Add(co);
 			Advance(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour mb, Func<Coroutine, bool> match)
+		static void StopCoroutines(MonoBehaviour mb)
 		{
 			foreach (Coroutine co in s_coroutines.ToArray())
-				if (co.m_owner == (object)mb && match(co)) { co.m_done = true; s_coroutines.Remove(co); }
+				if (co.m_owner == (object)mb) { co.m_done = true; s_coroutines.Remove(co); }
 		}
 
 		static void RunCoroutines(bool fixedStep)

@@ -109,8 +109,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return m_tag; } set { m_tag = value; } }
-		public int layer { get; set; }
-		public bool CompareTag(string t) { return m_tag == t; }
 		public bool activeSelf { get { return m_activeSelf; } }
 
 		public bool activeInHierarchy
@@ -225,12 +223,9 @@ namespace UnityEngine
 		public Transform transform { get { return m_gameObject.m_transform; } }
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessage(methodName, value, options); }
 	}
@@ -249,14 +244,11 @@ namespace UnityEngine
 				if (this is MonoBehaviour mb) Engine.RefreshBehaviour(mb);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_enabled && m_gameObject.activeInHierarchy; } }
 	}
 
 	public class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
-		internal string m_methodName;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal object m_wait;
 		internal float m_until;
@@ -276,15 +268,11 @@ namespace UnityEngine
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
 
 		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
@@ -293,16 +281,8 @@ namespace UnityEngine
 			MethodInfo mi = Engine.FindMethod(GetType(), methodName);
 			if (mi == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			object[] args = mi.GetParameters().Length == 1 ? new object[] { value } : null;
-			return Engine.StartCoroutine(this, (IEnumerator)mi.Invoke(this, args), methodName);
+			return Engine.StartCoroutine(this, (IEnumerator)mi.Invoke(this, args));
 		}
-
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_methodName == methodName); }
-
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_stack.Contains(routine)); }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 	}
 
 	public class YieldInstruction { }
@@ -315,13 +295,8 @@ namespace UnityEngine
 
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class ContextMenu : Attribute

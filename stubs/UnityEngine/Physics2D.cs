@@ -2,8 +2,6 @@
 // There is no collision detection: the host reports contacts through Engine.Collide / TriggerEnter / TriggerExit.
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force, Impulse }
-
 	public static class Physics2D
 	{
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
@@ -24,23 +22,16 @@ namespace UnityEngine
 
 		public Vector2 velocity { get { return m_velocity; } set { m_velocity = value; m_sleeping = false; } }
 
-		public Vector2 position { get { return transform.position; } }
-
-		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-
-		public void AddForce(Vector2 force, ForceMode2D mode)
+		public void AddForce(Vector2 force)
 		{
 			m_sleeping = false;
-			if (mode == ForceMode2D.Impulse) m_velocity += force / mass;
-			else m_force += force;
+			m_force += force;
 		}
 
 		public void AddTorque(float torque) { m_sleeping = false; m_torque += torque; }
 
 		public void Sleep() { m_sleeping = true; }
 		public void WakeUp() { m_sleeping = false; }
-		public bool IsSleeping() { return m_sleeping; }
-		public bool IsAwake() { return !m_sleeping; }
 
 		/// <summary>One fixed step: forces change the velocity, the velocity moves the object.</summary>
 		internal void Simulate(float dt)
@@ -61,7 +52,6 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
 	}
 
 	public class PolygonCollider2D : Collider2D { }
@@ -80,8 +70,5 @@ namespace UnityEngine
 		public Collision2D(GameObject other) { m_other = other; }
 
 		public GameObject gameObject { get { return m_other; } }
-		public Transform transform { get { return m_other.transform; } }
-		public Collider2D collider { get { return m_other.GetComponent<Collider2D>(); } }
-		public Rigidbody2D rigidbody { get { return m_other.GetComponent<Rigidbody2D>(); } }
 	}
 }

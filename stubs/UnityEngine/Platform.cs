@@ -57,7 +57,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
 		public static int touchCount { get { return s_touches.Length; } }
 		public static Touch[] touches { get { return s_touches; } }
-		public static Touch GetTouch(int index) { return s_touches[index]; }
 
 		internal static void SetKey(KeyCode key, bool down)
 		{
@@ -161,14 +160,12 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void Save() { File.WriteAllText(s_file ?? Path.Combine(Application.persistentDataPath, "playerprefs.json"), JsonSerializer.Serialize(Values)); }
+		static void Save() { File.WriteAllText(s_file, JsonSerializer.Serialize(Values)); }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void SetInt(string key, int value) { Set(key, "i:" + value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, "s:" + value); }
 
 		static string Get(string key, string prefix)
@@ -180,12 +177,6 @@ namespace UnityEngine
 		{
 			string s = Get(key, "i:");
 			return s == null ? defaultValue : int.Parse(s, CultureInfo.InvariantCulture);
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			string s = Get(key, "f:");
-			return s == null ? defaultValue : float.Parse(s, CultureInfo.InvariantCulture);
 		}
 
 		public static string GetString(string key, string defaultValue = "")
@@ -205,14 +196,11 @@ namespace UnityEngine
 				return new TextAsset(File.ReadAllText(s_file)) { name = Path.GetFileName(path) };
 			return null;
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 
 		public static void LogError(object message)
 		{

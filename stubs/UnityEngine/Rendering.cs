@@ -8,25 +8,19 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material;
-		public int sortingOrder;
 
 		/// <summary>Set by the host through Engine.SetVisible, as the renderer would report it.</summary>
 		public bool isVisible { get; internal set; }
 	}
 
-	public class Sprite : Object { }
-
 	public class SpriteRenderer : Renderer
 	{
 		public Color color = Color.white;
-		public Sprite sprite;
 	}
 
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 	}
 
 	public class Material : Object
@@ -52,7 +46,6 @@ namespace UnityEngine
 		internal bool m_wasActive;
 
 		public bool isPlaying { get { return m_playing && !m_paused && (loop || Time.time - m_startTime < duration); } }
-		public bool isPaused { get { return m_paused; } }
 
 		public void Play() { Play(true); }
 
@@ -70,26 +63,20 @@ namespace UnityEngine
 		public bool IsAlive(bool withChildren) { return m_playing && (loop || Time.time - m_startTime < duration); }
 	}
 
-	public class AudioClip : Object
-	{
-		public float length = 1f;
-	}
-
-	/// <summary>A sound source: a clip plays for its length (or until stopped when it loops).</summary>
+	/// <summary>A sound source: its clip plays for clipLength seconds at pitch 1 (or until stopped when it loops).</summary>
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
+		public float clipLength = 1f;
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		bool m_playing;
 		bool m_paused;
 		float m_startTime;
 
 		public bool isPlaying
 		{
-			get { return m_playing && !m_paused && (loop || Time.unscaledTime - m_startTime < (clip != null ? clip.length : 1f) / Mathf.Max(pitch, 0.01f)); }
+			get { return m_playing && !m_paused && (loop || Time.unscaledTime - m_startTime < clipLength / Mathf.Max(pitch, 0.01f)); }
 		}
 
 		public void Play()
@@ -101,7 +88,6 @@ namespace UnityEngine
 
 		public void Stop() { m_playing = false; m_paused = false; }
 		public void Pause() { m_paused = true; }
-		public void UnPause() { m_paused = false; }
 	}
 
 	public class Texture2D : Object

@@ -1,10 +1,9 @@
 // Stand-in for the engine's Transform and RectTransform: a parent chain of position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 m_localPosition;
 		internal Quaternion m_localRotation = Quaternion.identity;
@@ -35,27 +34,10 @@ namespace UnityEngine
 			get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
 		}
 
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-
 		/// <summary>Setting the parent keeps the world position, rotation and scale, as the engine does.</summary>
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
 
 		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
-
-		public int childCount { get { return m_children.Count; } }
-
-		public Transform GetChild(int index) { return m_children[index]; }
-
-		public Transform Find(string n)
-		{
-			foreach (Transform child in m_children)
-				if (child.name == n) return child;
-			return null;
-		}
-
-		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -104,8 +86,6 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulers) { m_localRotation = m_localRotation * Quaternion.Euler(eulers); }
 
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
@@ -122,13 +102,7 @@ namespace UnityEngine
 			Vector3 v_dir = worldPosition - position;
 			if (v_dir != Vector3.zero) rotation = Quaternion.LookRotation(v_dir, Vector3.up);
 		}
-
-		public void LookAt(Transform target) { LookAt(target.position); }
 	}
 
-	public class RectTransform : Transform
-	{
-		public Vector2 anchoredPosition { get { return m_localPosition; } set { m_localPosition = new Vector3(value.x, value.y, m_localPosition.z); } }
-		public Vector2 sizeDelta;
-	}
+	public class RectTransform : Transform { }
 }

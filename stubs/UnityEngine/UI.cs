@@ -11,8 +11,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> m_calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { m_calls.Add(call); }
-		public void RemoveListener(UnityAction call) { m_calls.Remove(call); }
-		public void RemoveAllListeners() { m_calls.Clear(); }
 		public void Invoke() { foreach (UnityAction call in m_calls.ToArray()) call(); }
 	}
 
@@ -20,8 +18,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> m_calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { m_calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { m_calls.Remove(call); }
-		public void RemoveAllListeners() { m_calls.Clear(); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in m_calls.ToArray()) call(arg0); }
 	}
 }
@@ -31,8 +27,6 @@ namespace UnityEngine
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 }
 
@@ -49,21 +43,14 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = string.Empty;
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
 	{
 		public float fillAmount = 1f;
-		public Sprite sprite;
 	}
 
-	public class Selectable : Behaviour
-	{
-		public bool interactable = true;
-	}
-
-	public class Button : Selectable
+	public class Button : Behaviour
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 
@@ -71,7 +58,7 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 	}
 
-	public class Toggle : Selectable
+	public class Toggle : Behaviour
 	{
 		public class ToggleEvent : UnityEvent<bool> { }
 
