@@ -162,6 +162,7 @@ public class ServiceTests : GameTest
 		Assert.False(Everyplay.SharingModalOpened || Everyplay.VideosViewOpened);
 		o_rec.StopRecording();
 		Assert.False(Everyplay.IsRecording());
+		Assert.Equal(0, Everyplay.Metadata["Geckos saved"]);
 		Assert.True(o_ui.go_recordBtn.activeSelf);
 		Assert.Equal(1f, o_ui.cg_share.alpha);
 		o_rec.ShareVideo();

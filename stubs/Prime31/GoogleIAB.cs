@@ -29,12 +29,6 @@ namespace Prime31
 			d_products[productId] = price;
 		}
 
-		// Only tests call this: the player already owns the product (bought earlier, not consumed).
-		public static void SetOwned( string productId )
-		{
-			if( FindOwned( productId ) == null ) l_owned.Add( new GooglePurchase( productId ) );
-		}
-
 		// For tests to read: the ids of the purchases the player owns now, in the order they were bought.
 		public static IReadOnlyList<string> owned
 		{
