@@ -1,7 +1,7 @@
 // The game's scenes, built in code as the scene files would hold them: "Loader" and "New" with every
 // object, its inspector references and the prefabs. Art is blank placeholders (SpriteRenderers and
-// Images with no sprite, AudioSources with no clip). Objects wake in the order they are created here.
-// The start and the tests use it alike: SceneBuilder.Register(); Application.LoadLevel("New");
+// Images with no sprite, AudioSources that play nothing). Objects wake in the order they are created
+// here. The start and the tests use it alike: SceneBuilder.Register(); Application.LoadLevel("Loader");
 using System;
 using System.Linq;
 using UnityEngine;
