@@ -29,6 +29,9 @@ public class FeatureHandler : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+		// ads once removed stay removed: the store consumes every purchase, so it never reports it as owned
+		if (PlayerPrefs.GetInt("noAds") == 1)
+			go_removeAdsObjects.SetActive(false);
 	}
 
 	/// <summary>

@@ -17,7 +17,6 @@ public class StoreHandler : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-        DontDestroyOnLoad(gameObject);
     }
     
     #region Google

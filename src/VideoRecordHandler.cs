@@ -19,7 +19,6 @@ public class VideoRecordHandler : MonoBehaviour
 	private void Awake()
 	{
 		Instance = this;
-		DontDestroyOnLoad(gameObject);
 
 		//facecam enabled
 		key = "facecamEnabled";

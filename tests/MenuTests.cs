@@ -124,7 +124,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void LockedShipShowsItsStorePriceAndCannotStartWhileABoughtShipStartsTheRun()
 	{
-		GoogleIAB.SetProduct("com.brivera.gecko.ship03", "2,99 €");
+		GoogleIAB.SetProduct("ship03", "2,99 €");
 		PlayerPrefs.SetInt("Ship_level02_unlocked", 1);
 		Load();
 		Press(GameMenu.Instance.BtnPlay, MainMenuState.ShipSelect);

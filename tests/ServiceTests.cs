@@ -10,11 +10,6 @@ using Xunit;
 
 public class ServiceTests : GameTest
 {
-	static string Sku(string as_product)
-	{
-		return "com.brivera.gecko." + as_product;
-	}
-
 	static bool OverlayShown(OverlayState aen_state)
 	{
 		return GameMenu.Instance.o_panelManagerOverlay.go_panels[(int) aen_state].activeSelf;
@@ -39,14 +34,18 @@ public class ServiceTests : GameTest
 		Assert.Equal(MainMenuState.GameEnd, GameMenu.Instance.CurrentMenuState);
 	}
 
+	// After a reload "New" has one store handler, so a paid purchase shows one answer; removed ads stay removed
 	[Fact]
-	public void ApprovedPurchaseUnlocksTheShipAndShowsSuccess()
+	public void ApprovedPurchaseAfterAReloadUnlocksTheShipAndRemovedAdsStayHidden()
 	{
-		GoogleIAB.SetProduct(Sku("removeads"), "0,99 €");
-		GoogleIAB.SetProduct(Sku("ship02"), "1,99 €");
+		GoogleIAB.SetProduct("removeads", "0,99 €");
+		GoogleIAB.SetProduct("ship02", "1,99 €");
 		GoogleIAB.approvePurchases = true;
 		Load();
 		Assert.Equal("0,99 €", FeatureHandler.Instance.o_removeadPrice.text);
+		GameMenu.Instance.BtnLeaveGame();
+		Engine.Run(2f);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<StoreHandler>());
 		OpenShipSelect(1);
 		ShipSelect_Screen o_ships = ShipSelect_Screen.Instance;
 		Assert.Equal("1,99 €", o_ships.o_priceText.text);
@@ -56,6 +55,12 @@ public class ServiceTests : GameTest
 		Assert.Equal(1, PlayerPrefs.GetInt("Ship_level02_unlocked"));
 		Assert.True(o_ships.go_startBtn.activeSelf);
 		Assert.False(o_ships.go_buyBtn.activeSelf);
+
+		StoreHandler.Instance.RemoveAds();
+		Assert.False(FeatureHandler.Instance.go_removeAdsObjects.activeSelf);
+		GameMenu.Instance.BtnLeaveGame();
+		Engine.Run(2f);
+		Assert.False(FeatureHandler.Instance.go_removeAdsObjects.activeSelf);
 	}
 
 	// Without a store prices read "n/a" and buying does nothing; with one, an unpaid purchase says it failed
@@ -65,7 +70,7 @@ public class ServiceTests : GameTest
 	public void UnpaidBillingLeavesShipsLocked(bool ab_store)
 	{
 		if (ab_store)
-			GoogleIAB.SetProduct(Sku("ship02"), "1,99 €");
+			GoogleIAB.SetProduct("ship02", "1,99 €");
 		Load();
 		OpenShipSelect(1);
 		ShipSelect_Screen o_ships = ShipSelect_Screen.Instance;

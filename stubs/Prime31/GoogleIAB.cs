@@ -13,7 +13,7 @@ namespace Prime31
 		private const int RESPONSE_ITEM_UNAVAILABLE = 4;
 		private const int RESPONSE_ITEM_ALREADY_OWNED = 7;
 
-		// Products on sale (id -> price) and the purchases the player owns, in order.
+		// Products on sale (end of id -> price) and the purchases the player owns, in order.
 		private static readonly Dictionary<string, string> d_products = new Dictionary<string, string>();
 		private static readonly List<GooglePurchase> l_owned = new List<GooglePurchase>();
 		// Whether init found billing supported.
@@ -22,11 +22,11 @@ namespace Prime31
 		// Only tests set this: whether the player pays for what is asked (default false: every purchase fails).
 		public static bool approvePurchases;
 
-		// Only tests call this: the store sells the product at that price (e.g. "0,99 €"). With at least one
-		// product, init reports billing supported. Set them before init.
-		public static void SetProduct( string productId, string price )
+		// Only tests call this: the store sells the product whose id ends in productEnd (e.g. "ship02") at that
+		// price (e.g. "0,99 €"). With at least one product, init reports billing supported. Set them before init.
+		public static void SetProduct( string productEnd, string price )
 		{
-			d_products[productId] = price;
+			d_products[productEnd] = price;
 		}
 
 		// For tests to read: the ids of the purchases the player owns now, in the order they were bought.
@@ -79,8 +79,8 @@ namespace Prime31
 				GooglePurchase purchase = FindOwned( sku );
 				if( purchase != null ) purchases.Add( purchase );
 
-				string price;
-				if( d_products.TryGetValue( sku, out price ) ) skuInfos.Add( new GoogleSkuInfo( sku, price ) );
+				string price = FindPrice( sku );
+				if( price != null ) skuInfos.Add( new GoogleSkuInfo( sku, price ) );
 			}
 
 			GoogleIABManager.RaiseQueryInventorySucceeded( purchases, skuInfos );
@@ -92,7 +92,7 @@ namespace Prime31
 		{
 			if( !b_setUp )
 				GoogleIABManager.RaisePurchaseFailed( "Billing is not set up", RESPONSE_BILLING_UNAVAILABLE );
-			else if( !d_products.ContainsKey( sku ) )
+			else if( FindPrice( sku ) == null )
 				GoogleIABManager.RaisePurchaseFailed( "Item unavailable: " + sku, RESPONSE_ITEM_UNAVAILABLE );
 			else if( FindOwned( sku ) != null )
 				GoogleIABManager.RaisePurchaseFailed( "Item already owned: " + sku, RESPONSE_ITEM_ALREADY_OWNED );
@@ -102,7 +102,7 @@ namespace Prime31
 			{
 				GooglePurchase purchase = new GooglePurchase( sku );
 				l_owned.Add( purchase );
-				Debug.Log( "GoogleIAB -- bought " + sku + " for " + d_products[sku] );
+				Debug.Log( "GoogleIAB -- bought " + sku + " for " + FindPrice( sku ) );
 				GoogleIABManager.RaisePurchaseSucceeded( purchase );
 			}
 		}
@@ -120,6 +120,14 @@ namespace Prime31
 
 			l_owned.Remove( purchase );
 			GoogleIABManager.RaiseConsumePurchaseSucceeded( purchase );
+		}
+
+		// The price of the product on sale whose end the id has, or null.
+		private static string FindPrice( string sku )
+		{
+			foreach( KeyValuePair<string, string> product in d_products )
+				if( sku.EndsWith( product.Key ) ) return product.Value;
+			return null;
 		}
 
 		private static GooglePurchase FindOwned( string sku )
