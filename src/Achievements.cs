@@ -25,12 +25,13 @@ public class Achievements : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Missions run in order, so the highest one completed is the count.
+	/// Missions run in order, so the highest one completed is the count; reported at once.
 	/// </summary>
 	public void MissionCompleted(int ai_mission)
 	{
 		key = "MissionsCompleted";
 		PlayerPrefs.SetInt(key, Mathf.Max(PlayerPrefs.GetInt(key), ai_mission));
+		SyncAchievements();
 	}
 
 	public void GeckoSaved(int ai_count)

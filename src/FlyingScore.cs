@@ -32,8 +32,7 @@ public class FlyingScore : MonoBehaviour {
 
 		tr_this.localScale = (1 + f_timer/f_duration)*Vector3.one;
 
-		// Alpha here is (1 - f_timer) / f_duration, not 1 - f_timer / f_duration.
-		c_text.a = (1 - f_timer)/f_duration;
+		c_text.a = 1 - f_timer/f_duration;
 		o_text.color = c_text;
 
 		if(f_timer >= f_duration)

@@ -16,7 +16,8 @@ public static class Global
 	/// </summary>
 	public static bool b_restartAfterLoad;
 	/// <summary>
-	/// Each run may offer the extra fuel once; BtnCloseExtraFuel clears it.
+	/// Whether running out of fuel offers the extra fuel; set at each run's start, it offers it again
+	/// after every refill until BtnCloseExtraFuel clears it.
 	/// </summary>
 	public static bool b_bringinExtraFuel;
 	public static bool b_gameWon;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class Notifications : MonoBehaviour {
@@ -23,7 +24,7 @@ public class Notifications : MonoBehaviour {
 		key = "rewardTimer";
 		if(!PlayerPrefs.HasKey(key)) PlayerPrefs.SetString(key, DateTime.UtcNow.ToString("yyyyMMddHHmmsszzz"));
 
-		DateTime start = DateTime.ParseExact(PlayerPrefs.GetString(key), "yyyyMMddHHmmsszzz", null);
+		DateTime start = DateTime.ParseExact(PlayerPrefs.GetString(key), "yyyyMMddHHmmsszzz", null, DateTimeStyles.AdjustToUniversal);
 		DateTime current = DateTime.UtcNow;
 		TimeSpan interval = current.Subtract (start);
 		// Whole hours since the last start; 1 day 3 hours counts as 27.

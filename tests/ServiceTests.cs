@@ -210,11 +210,12 @@ public class ServiceTests : GameTest
 		Assert.Equal(ab_paid, OverlayShown(OverlayState.Reward));
 		if (ab_paid)
 			Assert.Equal("Thanks for coming back! Here, take 1000 gold as a reward!", OverlayText().text);
-		DateTime d_stamp = DateTime.ParseExact(PlayerPrefs.GetString("rewardTimer"), "yyyyMMddHHmmsszzz", null);
+		DateTime d_stamp = DateTime.ParseExact(PlayerPrefs.GetString("rewardTimer"), "yyyyMMddHHmmsszzz", null, System.Globalization.DateTimeStyles.AdjustToUniversal);
 		Assert.InRange(DateTime.UtcNow - d_stamp, TimeSpan.Zero, TimeSpan.FromMinutes(1));
 	}
 
-	// Mission 1 saved as done, then a run won with one helmet; signed out, no view opens and nothing is reported
+	// Mission 1 saved as done is reported as it completes, then a run is won with one helmet; signed out, no view
+	// opens and nothing is reported
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
@@ -230,7 +231,10 @@ public class ServiceTests : GameTest
 		Assert.Equal(ab_signIn, Social.AchievementsUIShown);
 		Assert.Equal(ab_signIn, Social.LeaderboardUIShown);
 
+		// ship select shows the missions, completing mission 1
 		Rocket o_rocket = StartRun();
+		string s_mission = Achievements.Instance.s_missionIDs[0];
+		Assert.Equal(ab_signIn ? new[] { s_mission } : new string[0], Social.ProgressReports.Select(r => r.achievementID));
 		Collectibles.Instance.HelmetPickup();
 		Engine.Collide(o_rocket.gameObject, Satellite.Instance.gameObject);
 		Engine.Run(4f);
@@ -240,7 +244,7 @@ public class ServiceTests : GameTest
 		Assert.Equal(1, PlayerPrefs.GetInt("Highscore_helmet"));
 		string[] s_reported = Social.ProgressReports.Select(r => r.achievementID).ToArray();
 		if (ab_signIn)
-			Assert.Equal(new[] { Achievements.Instance.s_missionIDs[0], Achievements.Instance.s_geckoIDs[0] }, s_reported);
+			Assert.Equal(new[] { s_mission, s_mission, Achievements.Instance.s_geckoIDs[0] }, s_reported);
 		else
 			Assert.Empty(s_reported);
 		// the leaderboard gets this run's record
