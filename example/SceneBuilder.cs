@@ -134,6 +134,14 @@ public static class SceneBuilder
 		o_sat.tr_minePositions = new[] { Go("MinePosition_1", go_sat.transform, -15f, 5f).transform,
 			Go("MinePosition_2", go_sat.transform, 15f, 5f).transform, Go("MinePosition_3", go_sat.transform, 0f, -15f).transform };
 		o_sat.go_winParticlePrefab = go_winParticle;
+		// debris drifting beside the satellite
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject go_scrap = Spr(go_sat.transform, "Scrap_" + (i + 1), 30f * i - 30f, 25f).gameObject;
+			Col<PolygonCollider2D>(go_scrap);
+			Body(go_scrap);
+			go_scrap.AddComponent<Scrap>();
+		}
 
 		LaunchStation o_launch = Add<LaunchStation>("LaunchStation", tr_lvl, 0f, 8f);
 		Spr(o_launch.transform, "LaunchTower").gameObject.AddComponent<SpriteDeactivator>();
@@ -297,9 +305,10 @@ public static class SceneBuilder
 		o_end.tr_tryAgain = Arr(3, i => (RectTransform)Img(tr_end, "TryAgain_" + (i + 1), 150f * i - 150f, -400f).transform);
 		o_end.go_pieces = Ui("Pieces", tr_end);
 		for (int i = 0; i < 3; i++) Img(o_end.go_pieces.transform, "Piece_" + (i + 1), 300f * i - 300f, 0f).gameObject.AddComponent<FallingParts>();
-		Btn(tr_end, "Restart", o_menu.BtnRestartGameOver, -200f, -700f);
-		Btn(tr_end, "Quit", o_menu.BtnQuitGameOver, 200f, -700f);
-		Btn(tr_end, "QuitWin", o_menu.BtnQuitWin, 0f, -850f);
+		// a lost run offers Restart and Quit, a won one QuitWin (at -700 and -850 on the screen)
+		Btn(o_end.go_loseGraphics.transform, "Restart", o_menu.BtnRestartGameOver, -200f, -1400f);
+		Btn(o_end.go_loseGraphics.transform, "Quit", o_menu.BtnQuitGameOver, 200f, -1400f);
+		Btn(o_end.go_winGraphics.transform, "QuitWin", o_menu.BtnQuitWin, 0f, -1550f);
 		Btn(tr_end, "SharePic", o_social.Share, 400f, -850f);
 		Btn(tr_end, "Leaderboard", o_menu.BtnGameCenter, -400f, -850f);
 
@@ -342,7 +351,7 @@ public static class SceneBuilder
 		o_upgrades.o_shipPriceText = Txt(o_upgrades.go_shipLocked.transform, "Price");
 		Btn(o_upgrades.go_shipLocked.transform, "BuyShip", o_upgrades.BtnBuyShip, 200f);
 		Btn(tr_shop, "Close", o_menu.BtnCloseShop, -400f, -850f);
-		Btn(tr_shop, "Start", o_menu.BtnStartGameFromShop, 400f, -850f);
+		o_upgrades.go_startBtn = Btn(tr_shop, "Start", o_menu.BtnStartGameFromShop, 400f, -850f);
 
 		// options
 		o_menu.o_soundToggle = Tgl(tr_options, "SoundToggle", o_menu.BtnToggleSound, 300f);

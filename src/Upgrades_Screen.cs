@@ -30,6 +30,10 @@ public class Upgrades_Screen : MonoBehaviour
 	/// </summary>
 	public GameObject go_shipLocked;
 	public Text o_shipPriceText;
+	/// <summary>
+	/// The shop's Start, hidden while the selected ship is locked.
+	/// </summary>
+	public GameObject go_startBtn;
 
 	private string key;
 
@@ -54,6 +58,7 @@ public class Upgrades_Screen : MonoBehaviour
 	{
 		bool b_unlocked = ShipSelect_Screen.ShipUnlocked(Global.i_currShipType);
 		go_shipLocked.SetActive(!b_unlocked);
+		go_startBtn.SetActive(b_unlocked);
 		o_shipPriceText.text = b_unlocked ? string.Empty : ShipSelect_Screen.ShipPrice(Global.i_currShipType);
 
 		for (int i = 0; i < o_levelTexts.Length; i++)

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -7,6 +8,7 @@ public class EndTests : GameTest
 
 	static GameEnd_Screen End { get { return GameEnd_Screen.Instance; } }
 	static string Shown(CountingNumber ao_counter) { return ao_counter.GetComponent<UnityEngine.UI.Text>().text; }
+	static string[] EndButtons() { return new[] { "Restart", "Quit", "QuitWin" }.Where(s => GameObject.Find(s) != null).ToArray(); }
 
 	void Helmets(int ai_count)
 	{
@@ -64,7 +66,8 @@ public class EndTests : GameTest
 		Assert.Equal(10 + i_gems, PlayerPrefs.GetInt("GemCount"));
 	}
 
-	// a tie with the record, or helmets brought home by a lost rocket, set no record
+	// a tie with the record, or helmets brought home by a lost rocket, set no record; a lost run offers Restart
+	// and Quit, a won one QuitWin
 	[Theory]
 	[InlineData(1, true)]
 	[InlineData(0, false)]
@@ -76,6 +79,7 @@ public class EndTests : GameTest
 		Helmets(1);
 		if (ab_win) Dock(); else Crash();
 		Assert.Equal(ab_win, End.go_winGraphics.activeSelf);
+		Assert.Equal(ab_win ? new[] { "QuitWin" } : new[] { "Restart", "Quit" }, EndButtons());
 		Assert.False(End.go_newRecordGrpahics.activeSelf);
 		Assert.Equal(ai_record, PlayerPrefs.GetInt("Highscore_helmet"));
 	}

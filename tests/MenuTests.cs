@@ -121,6 +121,7 @@ public class MenuTests : GameTest
 		a_assertSetting(true);
 	}
 
+	// Neither ship select's Start nor the shop's starts a locked ship
 	[Fact]
 	public void LockedShipShowsItsStorePriceAndCannotStartWhileABoughtShipStartsTheRun()
 	{
@@ -137,8 +138,18 @@ public class MenuTests : GameTest
 		Engine.Run(1f);
 		Assert.Equal(MainMenuState.ShipSelect, GameMenu.Instance.CurrentMenuState);
 		Assert.Equal(InputStates.None, InputHandler.Instance.InputState);
+		Press(GameMenu.Instance.BtnShopShips, MainMenuState.Shop);
+		Assert.False(Upgrades_Screen.Instance.go_startBtn.activeSelf);
+		GameMenu.Instance.BtnCloseShop();
+		Engine.Run(0.5f);
 
-		Assert.Equal(1, StartRun(1).i_shipID);
+		o_ships.BtnSelectShip(1);
+		Press(GameMenu.Instance.BtnShopShips, MainMenuState.Shop);
+		Assert.True(Upgrades_Screen.Instance.go_startBtn.activeSelf);
+		GameMenu.Instance.BtnStartGameFromShop();
+		Engine.Run(5f);
+		Assert.Equal(InputStates.ControlRocket, InputHandler.Instance.InputState);
+		Assert.Equal(1, Rocket.Instance.i_shipID);
 	}
 
 	[Fact]

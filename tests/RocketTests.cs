@@ -139,6 +139,17 @@ public class RocketTests : GameTest
 	}
 
 	[Fact]
+	public void ScrapBesideTheSatelliteDamagesTheRocketOnContact()
+	{
+		Load();
+		o_rocket = StartRun();
+		Scrap o_scrap = Object.FindObjectOfType<Scrap>();
+		Engine.Collide(o_scrap.gameObject, o_rocket.gameObject);
+		Engine.Step();
+		Assert.Equal(100f - o_scrap.f_damageToRocket, o_rocket.HealthValue);
+	}
+
+	[Fact]
 	public void MineReflectsThreeShotsAndExplodesOnTheFourthOrOnContact()
 	{
 		Load();
