@@ -6,6 +6,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class SceneBuilder
@@ -263,8 +264,8 @@ public static class SceneBuilder
 		o_fps.gameObject.AddComponent<FPS_counter>().o_label = o_fps;
 		GameObject go_pauseBtn = Btn(tr_ingame, "PauseButton", o_menu.BtnPauseGame, 450f, 880f);
 		// left/right take pointer down and up: InputHandler.EventLeftDown/Up, EventRightDown/Up
-		Img(tr_ingame, "LeftButton", -400f, -850f);
-		Img(tr_ingame, "RightButton", 400f, -850f);
+		Pointer(Img(tr_ingame, "LeftButton", -400f, -850f), o_input.EventLeftDown, o_input.EventLeftUp);
+		Pointer(Img(tr_ingame, "RightButton", 400f, -850f), o_input.EventRightDown, o_input.EventRightUp);
 		Btn(tr_ingame, "FireButton", o_input.BtnFire, 400f, -650f);
 		Btn(tr_ingame, "BrakeButton", o_input.BtnSlowDown, -400f, -650f);
 		string[] s_pages = { "Turn left and right", "Hold both to boost", "Collect the gold meteor", "Shoot the unity meteor",
@@ -792,6 +793,24 @@ public static class SceneBuilder
 	static Image Img(Transform atr_parent, string as_name, float x = 0f, float y = 0f, bool ab_active = true)
 	{
 		return Ui(as_name, atr_parent, x, y, ab_active).AddComponent<Image>();
+	}
+
+	/// <summary>
+	/// An EventTrigger on the image: PointerDown calls a_down, PointerUp a_up.
+	/// </summary>
+	static void Pointer(Image ao_image, UnityAction a_down, UnityAction a_up)
+	{
+		EventTrigger o_trigger = ao_image.gameObject.AddComponent<EventTrigger>();
+		UnityAction[] a_calls = { a_down, a_up };
+		EventTriggerType[] en_ids = { EventTriggerType.PointerDown, EventTriggerType.PointerUp };
+		for (int i = 0; i < 2; i++)
+		{
+			EventTrigger.Entry o_entry = new EventTrigger.Entry();
+			o_entry.eventID = en_ids[i];
+			UnityAction a_call = a_calls[i];
+			o_entry.callback.AddListener(o_data => a_call());
+			o_trigger.triggers.Add(o_entry);
+		}
 	}
 
 	static GameObject Btn(Transform atr_parent, string as_name, UnityAction a_click, float x = 0f, float y = 0f)

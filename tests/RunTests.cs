@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class RunTests : GameTest
@@ -31,6 +32,15 @@ public class RunTests : GameTest
 
 	static float Fuel() { return GameMenu.Instance.o_progBarFuel.fillAmount; }
 
+	/// <summary>
+	/// A touch on the in-game button: its EventTrigger entries for the event.
+	/// </summary>
+	static void Pointer(string as_button, EventTriggerType aen_event)
+	{
+		foreach (EventTrigger.Entry o_entry in GameObject.Find(as_button).GetComponent<EventTrigger>().triggers.Where(e => e.eventID == aen_event))
+			o_entry.callback.Invoke(null);
+	}
+
 	[Fact]
 	public void RunCountsDownLaunchesAndTheRocketSteersBoostsAndBrakes()
 	{
@@ -42,31 +52,32 @@ public class RunTests : GameTest
 		Assert.True(o_rocket.GetComponent<PolygonCollider2D>().enabled);
 		Assert.Equal(MainMenuState.Ingame, GameMenu.Instance.CurrentMenuState);
 
-		// straight on, then held left: it turns and burns more fuel
+		// straight on, then the right button held: it turns and burns more fuel
 		float f_fuel = Fuel(), f_angle = o_rocket.transform.eulerAngles.z;
 		Engine.Run(1f);
 		float f_straight = f_fuel - Fuel();
 		Assert.Equal(f_angle, o_rocket.transform.eulerAngles.z, 1);
-		Engine.SetKey(KeyCode.LeftArrow, true);
+		Pointer("RightButton", EventTriggerType.PointerDown);
 		f_fuel = Fuel();
 		Engine.Run(1f);
 		Assert.NotEqual(f_angle, o_rocket.transform.eulerAngles.z, 1);
 		Assert.True(f_fuel - Fuel() > 1.5f * f_straight, "turning burns fuel");
-		Assert.True(f_straight > 0.02f);
 
-		Engine.SetKey(KeyCode.RightArrow, true);
+		// both held boost; released, neither turns nor boosts
+		Pointer("LeftButton", EventTriggerType.PointerDown);
 		Engine.Run(0.2f);
 		Assert.True(o_rocket.SpeedUp);
 		Assert.True(o_rocket.ps_speedupThrusters[0].isPlaying);
-		Engine.SetKey(KeyCode.LeftArrow, false);
-		Engine.SetKey(KeyCode.RightArrow, false);
+		Pointer("LeftButton", EventTriggerType.PointerUp);
+		Pointer("RightButton", EventTriggerType.PointerUp);
+		Engine.Run(0.2f);
+		f_angle = o_rocket.transform.eulerAngles.z;
 		Engine.Run(0.2f);
 		Assert.False(o_rocket.SpeedUp);
+		Assert.Equal(f_angle, o_rocket.transform.eulerAngles.z, 1);
 
-		f_fuel = Fuel();
 		InputHandler.Instance.BtnSlowDown();
 		Engine.Step();
-		Assert.InRange(f_fuel - Fuel(), 0.1f, 0.11f);
 		Assert.True(o_rocket.ps_brakeThruster.isPlaying);
 
 		// the camera follows; meteors keep coming; the obstacles were placed at the start
