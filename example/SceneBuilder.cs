@@ -801,13 +801,11 @@ public static class SceneBuilder
 	static void Pointer(Image ao_image, UnityAction a_down, UnityAction a_up)
 	{
 		EventTrigger o_trigger = ao_image.gameObject.AddComponent<EventTrigger>();
-		UnityAction[] a_calls = { a_down, a_up };
-		EventTriggerType[] en_ids = { EventTriggerType.PointerDown, EventTriggerType.PointerUp };
-		for (int i = 0; i < 2; i++)
+		foreach (EventTriggerType en_id in new[] { EventTriggerType.PointerDown, EventTriggerType.PointerUp })
 		{
 			EventTrigger.Entry o_entry = new EventTrigger.Entry();
-			o_entry.eventID = en_ids[i];
-			UnityAction a_call = a_calls[i];
+			o_entry.eventID = en_id;
+			UnityAction a_call = en_id == EventTriggerType.PointerDown ? a_down : a_up;
 			o_entry.callback.AddListener(o_data => a_call());
 			o_trigger.triggers.Add(o_entry);
 		}

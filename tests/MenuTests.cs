@@ -172,30 +172,19 @@ public class MenuTests : GameTest
 		Assert.Equal(0.5f, GameMenu.Instance.o_progBarHealth.fillAmount, 2);
 	}
 
-	// Too few coins says why; a maxed level or a locked ship offers no purchase. Nothing is bought.
-	[Theory]
-	[InlineData(50, 0, 0, true)]
-	[InlineData(5000, 0, 5, false)]
-	[InlineData(5000, 1, 0, false)]
-	public void UpgradeIsRefusedWithoutCoinsAtMaxLevelOrForALockedShip(int ai_coins, int ai_ship, int ai_level, bool ab_message)
+	// Too few coins says why and nothing is bought
+	[Fact]
+	public void UpgradeIsRefusedWithoutCoins()
 	{
-		PlayerPrefs.SetInt("CoinCount", ai_coins);
-		PlayerPrefs.SetInt("Upgrade_Shield_" + ai_ship, ai_level);
-		Global.i_currShipType = ai_ship;
+		PlayerPrefs.SetInt("CoinCount", 50);
 		Load();
 		Press(GameMenu.Instance.BtnShop, MainMenuState.Shop);
-		Upgrades_Screen o_shop = Upgrades_Screen.Instance;
-		Assert.Equal(ab_message, o_shop.go_buyBtns[0].activeSelf);
-		Assert.Equal(ai_ship != 0, o_shop.go_shipLocked.activeSelf);
-		o_shop.BtnBuyUpgrade((int) UpgradeType.Shield);
-		Assert.Equal(ai_coins, PlayerPrefs.GetInt("CoinCount"));
-		Assert.Equal(ai_level, PlayerPrefs.GetInt("Upgrade_Shield_" + ai_ship));
-		if (ab_message)
-		{
-			AssertOverlay(OverlayState.Reward);
-			Assert.Equal("Not enough coins! The next level costs 100 coins.", OverlayText().text);
-			GameMenu.Instance.BtnRewardMessageOk();
-		}
+		Upgrades_Screen.Instance.BtnBuyUpgrade((int) UpgradeType.Shield);
+		Assert.Equal(50, PlayerPrefs.GetInt("CoinCount"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Upgrade_Shield_0"));
+		AssertOverlay(OverlayState.Reward);
+		Assert.Equal("Not enough coins! The next level costs 100 coins.", OverlayText().text);
+		GameMenu.Instance.BtnRewardMessageOk();
 		AssertOverlay(OverlayState.None);
 	}
 

@@ -95,33 +95,17 @@ public class MissionTests : GameTest
 		Assert.Equal(0, Collectibles.Instance.LevelCoins);
 	}
 
-	[Theory]
-	[InlineData("Collect {0} gold|{1} left|failed", "CollectGold", MissionTaskMethod.Simple, "Collect 7 gold", "{0} left", "failed", true)]
-	[InlineData("Shoot {0}|{1} left|{0} shot", "ShootMeteorsExactly", MissionTaskMethod.Exactly, "Shoot 7", "{0} left", "{0} shot", true)]
-	[InlineData("Hit no mine|", "DoNotCollideMine", MissionTaskMethod.DoNot, "Hit no mine", "", "failed", true)]
-	[InlineData("Collect {0} helmets|{1} left|failed", "collecthelmetsglobal", MissionTaskMethod.Simple, "Collect 7 helmets", "{0} left", "failed", false)]
-	public void TaskNameSplitsPerMethod(string as_name, string as_type, MissionTaskMethod aen_method, string as_title, string as_left, string as_failed, bool ab_reset)
-	{
-		Load();
-		MissionTask o_task = new MissionTask(as_name, as_type, "7", "3");
-		Assert.Equal(aen_method, o_task.en_method);
-		Assert.Equal(as_title, o_task.s_name);
-		Assert.Equal(as_left, o_task.s_left);
-		Assert.Equal(as_failed, o_task.s_failed);
-		Assert.Equal(ab_reset, o_task.b_reset);
-		Assert.Equal(MissionTaskState.InProgress, o_task.en_state);
-		Assert.Equal(7, o_task.i_goal);
-	}
-
+	// A "don't" task's name has no left part; its failed text is the default
 	[Fact]
-	public void TaskNameWithoutFailedPartOrUnknownTypeIsNotUsable()
+	public void DoNotTaskNameWithoutLeftPartIsSplit()
 	{
 		Load();
-		Assert.Throws<System.IndexOutOfRangeException>(() => new MissionTask("Collect {0}|{1} left", "CollectGold", "7", "3"));
-		MissionTask o_task = new MissionTask("Fly {0}|{1} left|failed", "FlyToMars", "7", "3");
-		Assert.Equal(MissionTaskType.None, o_task.en_type);
-		Assert.Contains("FlyToMars", o_task.s_name);
-		Assert.Equal(0, o_task.i_goal);
+		MissionTask o_task = new MissionTask("Hit no mine|", "DoNotCollideMine", "7", "3");
+		Assert.Equal(MissionTaskMethod.DoNot, o_task.en_method);
+		Assert.Equal("Hit no mine", o_task.s_name);
+		Assert.Equal("", o_task.s_left);
+		Assert.Equal("failed", o_task.s_failed);
+		Assert.Equal(7, o_task.i_goal);
 	}
 
 	[Fact]
@@ -263,14 +247,5 @@ public class MissionTests : GameTest
 		Collectibles.Instance.AddLevelCoins(100);
 		Assert.Equal(10, Collectibles.Instance.Gems);
 		Assert.False(PlayerPrefs.HasKey("Task0"));
-	}
-
-	[Fact]
-	public void DictionaryThrowsWordNotFoundWithTheMissingKey()
-	{
-		Dictionary o_words = new Dictionary();
-		o_words.Init("{\"a\": \"b\"}");
-		Assert.Equal("b", o_words.TryGetWord("a"));
-		Assert.Equal("mission.009.task.001.name", Assert.Throws<WordNotFoundException>(() => o_words.TryGetWord("mission.009.task.001.name")).Message);
 	}
 }

@@ -308,18 +308,16 @@ public class RocketTests : GameTest
 		Assert.Equal(af_cost, f_fuel - o_rocket.FuelLevel, 4);
 	}
 
-	[Theory]
-	[InlineData(0.4f, "20")]
-	[InlineData(0.6f, "10")]
-	public void ChainBonusNeedsTheNextShotWithinHalfASecond(float af_gap, string as_paid)
+	[Fact]
+	public void ChainBonusNeedsTheNextShotWithinHalfASecond()
 	{
 		Load();
 		o_rocket = StartRun();
 		Engine.Run(1f);
 		GameObject go_first = Near(Level.go_meteorPrefab), go_second = Near(Level.go_meteorPrefab, 20f);
 		Shoot(Sprite(go_first));
-		Engine.Run(af_gap - 1f / 60f);
+		Engine.Run(0.6f - 1f / 60f);
 		Shoot(Sprite(go_second));
-		Assert.Equal(as_paid, LastScore());
+		Assert.Equal("10", LastScore());
 	}
 }

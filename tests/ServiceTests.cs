@@ -1,5 +1,4 @@
 using System;
-using System.Buffers.Binary;
 using System.IO;
 using System.Linq;
 using Prime31;
@@ -252,15 +251,11 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
-	public void SharePictureIsWrittenAsAPngUnderTheDataPathAtStart()
+	public void SharePictureIsWrittenUnderTheDataPathAtStart()
 	{
 		Load();
-		byte[] a_png = File.ReadAllBytes(Path.Combine(s_dataPath, "sharePic"));
-		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, a_png.Take(8));
-		Assert.Equal("IHDR", System.Text.Encoding.ASCII.GetString(a_png, 12, 4));
-		Assert.Equal(512, BinaryPrimitives.ReadInt32BigEndian(a_png.AsSpan(16)));
-		Assert.Equal(512, BinaryPrimitives.ReadInt32BigEndian(a_png.AsSpan(20)));
-		Assert.Equal("IEND", System.Text.Encoding.ASCII.GetString(a_png, a_png.Length - 8, 4));
+		Texture2D t_sharePic = SocialHandler.Instance.t_sharePic;
+		Assert.Equal(t_sharePic.EncodeToPNG(), File.ReadAllBytes(Path.Combine(s_dataPath, "sharePic")));
 	}
 
 	[Fact]

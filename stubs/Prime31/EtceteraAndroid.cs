@@ -1,6 +1,5 @@
 // Stands in for Prime31's Etcetera plug-in (Android): the local notifications Notifications.cs schedules.
 // The reminders are kept as the device would keep them; none is ever shown here.
-using System;
 using System.Collections.Generic;
 
 namespace Prime31
@@ -11,23 +10,10 @@ namespace Prime31
 		public class Notification
 		{
 			public readonly long secondsFromNow;
-			public readonly string title;
-			public readonly string subtitle;
-			public readonly string tickerText;
-			public readonly string extraData;
-			public readonly int requestCode;
-			// When it is due (UTC): the time it was scheduled plus secondsFromNow.
-			public readonly DateTime fireTime;
 
-			internal Notification( long secondsFromNow, string title, string subtitle, string tickerText, string extraData, int requestCode )
+			internal Notification( long secondsFromNow )
 			{
 				this.secondsFromNow = secondsFromNow;
-				this.title = title;
-				this.subtitle = subtitle;
-				this.tickerText = tickerText;
-				this.extraData = extraData;
-				this.requestCode = requestCode;
-				fireTime = DateTime.UtcNow.AddSeconds( secondsFromNow );
 			}
 		}
 
@@ -54,7 +40,7 @@ namespace Prime31
 		// Schedules a reminder secondsFromNow seconds from now.
 		public static void scheduleNotification( long secondsFromNow, string title, string subtitle, string tickerText, string extraData, int requestCode )
 		{
-			l_scheduled.Add( new Notification( secondsFromNow, title, subtitle, tickerText, extraData, requestCode ) );
+			l_scheduled.Add( new Notification( secondsFromNow ) );
 		}
 	}
 }

@@ -68,7 +68,6 @@ namespace UnityEngine
 			{
 				s_fixedAccumulator -= Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
-				Time.fixedTime += Time.fixedDeltaTime;
 				CallAll("FixedUpdate");
 				foreach (Rigidbody2D rb in Components<Rigidbody2D>()) rb.Simulate(Time.fixedDeltaTime);
 				RunCoroutines(true);
@@ -147,7 +146,6 @@ namespace UnityEngine
 
 		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
 
-		public static void SetTouches(params Touch[] touches) { Input.s_touches = touches; }
 
 		public static void Click() { Input.Press(KeyCode.Mouse0); }
 
@@ -228,7 +226,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>Scripts keep their public and [SerializeField] fields; built-in components all their state.</summary>
+		/// <summary>Scripts keep their public fields; built-in components all their state.</summary>
 		static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
 		{
 			bool b_script = src is MonoBehaviour;
@@ -237,7 +235,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (b_script && !fi.IsPublic && fi.GetCustomAttribute<SerializeField>() == null) continue;
+					if (b_script && !fi.IsPublic) continue;
 					if (fi.IsInitOnly || fi.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
 					fi.SetValue(dst, Remap(fi.GetValue(src), map));
 				}
@@ -457,7 +455,6 @@ namespace UnityEngine
 						if (c is MonoBehaviour mb && mb.m_onEnabled) Send(mb, "OnLevelWasLoaded", i_level);
 		}
 
-		internal static int LoadedLevelIndex { get { return s_sceneNames.IndexOf(s_loadedLevel); } }
 
 		#endregion
 

@@ -24,7 +24,6 @@ namespace UnityEngine
 			if (m > 1e-5f) { x /= m; y /= m; } else { x = 0f; y = 0f; }
 		}
 
-		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
@@ -47,7 +46,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
@@ -244,14 +242,9 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time, value, inTangent, outTangent;
+		public float time, value;
 
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-		}
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	[Serializable]
@@ -261,9 +254,7 @@ namespace UnityEngine
 
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
-		public int length { get { return keys.Length; } }
-
-		/// <summary>Hermite between keys; held at the end keys outside them.</summary>
+		/// <summary>Hermite between keys with flat tangents; held at the end keys outside them.</summary>
 		public float Evaluate(float time)
 		{
 			if (keys.Length == 0) return 0f;
@@ -273,9 +264,8 @@ namespace UnityEngine
 			int i = 1;
 			while (keys[i].time < time) i++;
 			Keyframe k0 = keys[i - 1], k1 = keys[i];
-			float dt = k1.time - k0.time, s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
-			return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * dt * k0.outTangent
-				+ (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * dt * k1.inTangent;
+			float s = (time - k0.time) / (k1.time - k0.time);
+			return k0.value + (k1.value - k0.value) * s * s * (3f - 2f * s);
 		}
 	}
 

@@ -92,8 +92,6 @@ namespace UnityEngine
 		internal bool m_keep;
 		string m_tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -223,11 +221,8 @@ namespace UnityEngine
 		public Transform transform { get { return m_gameObject.m_transform; } }
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -294,9 +289,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class ContextMenu : Attribute

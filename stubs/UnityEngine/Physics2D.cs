@@ -2,23 +2,20 @@
 // There is no collision detection: the host reports contacts through Engine.Collide / TriggerEnter / TriggerExit.
 namespace UnityEngine
 {
-	public static class Physics2D
-	{
-		public static Vector2 gravity = new Vector2(0f, -9.81f);
-	}
-
 	public class Rigidbody2D : Component
 	{
+		// The engine's defaults: 2D gravity (m/s², down), mass and angular drag.
+		const float GRAVITY = -9.81f;
+		const float MASS = 1f;
+		const float ANGULAR_DRAG = 0.05f;
 		Vector2 m_velocity;
 		Vector2 m_force;
 		float m_torque;
 		bool m_sleeping;
-		public float mass = 1f;
+		float m_angularVelocity;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public float gravityScale = 1f;
 		public bool isKinematic;
-		public float angularVelocity;
 
 		public Vector2 velocity { get { return m_velocity; } set { m_velocity = value; m_sleeping = false; } }
 
@@ -37,15 +34,15 @@ namespace UnityEngine
 		internal void Simulate(float dt)
 		{
 			if (isKinematic || m_sleeping) { m_force = Vector2.zero; m_torque = 0f; return; }
-			m_velocity += (m_force / mass + Physics2D.gravity * gravityScale) * dt;
+			m_velocity += (m_force / MASS + new Vector2(0f, GRAVITY * gravityScale)) * dt;
 			m_velocity *= 1f / (1f + drag * dt);
-			angularVelocity += m_torque / mass * dt;
-			angularVelocity *= 1f / (1f + angularDrag * dt);
+			m_angularVelocity += m_torque / MASS * dt;
+			m_angularVelocity *= 1f / (1f + ANGULAR_DRAG * dt);
 			m_force = Vector2.zero;
 			m_torque = 0f;
 			Transform tr = transform;
 			tr.position += (Vector3)(m_velocity * dt);
-			if (angularVelocity != 0f) tr.rotation = Quaternion.Euler(0f, 0f, angularVelocity * dt) * tr.rotation;
+			if (m_angularVelocity != 0f) tr.rotation = Quaternion.Euler(0f, 0f, m_angularVelocity * dt) * tr.rotation;
 		}
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for the engine's platform services: time, input, screen, application, saved preferences,
-// resources and the console. The host sets what a device would report (keys, touches, screen size).
+// resources and the console. The host sets what a device would report (keys, screen size).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,19 +11,17 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
-		public static float fixedTime { get; internal set; }
+		internal static float unscaledTime;
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float smoothDeltaTime { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		internal const float fixedDeltaTime = 0.02f;
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get; internal set; }
+		internal static int frameCount;
 
 		internal static void Reset()
 		{
-			time = unscaledTime = fixedTime = deltaTime = unscaledDeltaTime = smoothDeltaTime = 0f;
-			fixedDeltaTime = 0.02f;
+			time = unscaledTime = deltaTime = unscaledDeltaTime = smoothDeltaTime = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 		}
@@ -40,18 +38,16 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position;
 		public TouchPhase phase;
 	}
 
-	/// <summary>Keys and touches as the host sets them (Engine.SetKey, Engine.SetTouches, Engine.Click).</summary>
+	/// <summary>Keys as the host sets them (Engine.SetKey, Engine.Click); no touches.</summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_pressed = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
-		internal static Touch[] s_touches = new Touch[0];
+		static readonly Touch[] s_touches = new Touch[0];
 
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
@@ -78,7 +74,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_held.Clear(); s_pressed.Clear(); s_down.Clear();
-			s_touches = new Touch[0];
 		}
 	}
 
@@ -119,7 +114,6 @@ namespace UnityEngine
 		}
 
 		public static string loadedLevelName { get { return Engine.s_loadedLevel; } }
-		public static int loadedLevel { get { return Engine.LoadedLevelIndex; } }
 
 		public static void LoadLevel(string name) { Engine.LoadLevel(name); }
 

@@ -34,18 +34,18 @@ namespace UnityEngine
 		public string text { get; private set; }
 	}
 
-	/// <summary>A particle effect: plays for its duration (or until stopped when it loops).</summary>
+	/// <summary>A particle effect: plays for DURATION seconds (or until stopped when it loops).</summary>
 	public class ParticleSystem : Component
 	{
 		public bool playOnAwake = true;
 		public bool loop;
-		public float duration = 1f;
+		const float DURATION = 1f;
 		bool m_playing;
 		bool m_paused;
 		float m_startTime;
 		internal bool m_wasActive;
 
-		public bool isPlaying { get { return m_playing && !m_paused && (loop || Time.time - m_startTime < duration); } }
+		public bool isPlaying { get { return m_playing && !m_paused && (loop || Time.time - m_startTime < DURATION); } }
 
 		public void Play() { Play(true); }
 
@@ -59,14 +59,13 @@ namespace UnityEngine
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { m_playing = false; m_paused = false; }
 		public void Pause() { m_paused = true; }
-		public bool IsAlive() { return IsAlive(true); }
-		public bool IsAlive(bool withChildren) { return m_playing && (loop || Time.time - m_startTime < duration); }
+		public bool IsAlive(bool withChildren) { return m_playing && (loop || Time.time - m_startTime < DURATION); }
 	}
 
-	/// <summary>A sound source: its clip plays for clipLength seconds at pitch 1 (or until stopped when it loops).</summary>
+	/// <summary>A sound source: its clip plays for CLIP_LENGTH seconds at pitch 1 (or until stopped when it loops).</summary>
 	public class AudioSource : Behaviour
 	{
-		public float clipLength = 1f;
+		const float CLIP_LENGTH = 1f;
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
@@ -76,7 +75,7 @@ namespace UnityEngine
 
 		public bool isPlaying
 		{
-			get { return m_playing && !m_paused && (loop || Time.unscaledTime - m_startTime < clipLength / Mathf.Max(pitch, 0.01f)); }
+			get { return m_playing && !m_paused && (loop || Time.unscaledTime - m_startTime < CLIP_LENGTH / Mathf.Max(pitch, 0.01f)); }
 		}
 
 		public void Play()

@@ -23,16 +23,13 @@ namespace Vectrosity
 		private GameObject go_line;
 
 		// The line's name (its object's name once drawn).
-		public string name { get; private set; }
+		private readonly string s_name;
 		// The points of the line, in world space.
-		public Vector3[] points { get; private set; }
+		private Vector3[] v_points;
 		// How the points make segments.
-		public LineType lineType { get; private set; }
-		// The material and the width (pixels) it was made with.
-		public Material material { get; private set; }
-		public float lineWidth { get; private set; }
+		private readonly LineType en_lineType;
 		// How often the material's texture repeats along the line (0: stretched once over it).
-		public float textureScale { get; set; }
+		public float textureScale;
 
 		public VectorLine( string name, Vector3[] points, Material material, float width )
 			: this( name, points, material, width, LineType.Discrete )
@@ -41,11 +38,9 @@ namespace Vectrosity
 
 		public VectorLine( string name, Vector3[] points, Material material, float width, LineType lineType )
 		{
-			this.name = name;
-			this.points = points;
-			this.material = material;
-			lineWidth = width;
-			this.lineType = lineType;
+			s_name = name;
+			v_points = points;
+			en_lineType = lineType;
 		}
 
 		// Lays the points out as a circle of the radius around origin in the XY plane, in segments parts,
@@ -55,7 +50,7 @@ namespace Vectrosity
 		{
 			if( segments <= 0 )
 			{
-				Debug.Log( "VectorLine.MakeCircle: segments must be above 0 (" + name + ")" );
+				Debug.Log( "VectorLine.MakeCircle: segments must be above 0 (" + s_name + ")" );
 				return;
 			}
 
@@ -67,7 +62,7 @@ namespace Vectrosity
 			}
 
 			Vector3[] result;
-			if( lineType == LineType.Continuous )
+			if( en_lineType == LineType.Continuous )
 			{
 				result = new Vector3[segments + 1];
 				for( int i = 0; i < segments; i++ ) result[i] = circle[i];
@@ -82,14 +77,14 @@ namespace Vectrosity
 					result[i * 2 + 1] = circle[(i + 1) % segments];
 				}
 			}
-			points = result;
+			v_points = result;
 		}
 
 		// Draws the line in the world: its object (named after the line) goes under "VectorCanvas3D".
 		public void Draw3D()
 		{
 			if( go_canvas3D == null ) go_canvas3D = new GameObject( CANVAS_3D_NAME );
-			if( go_line == null ) go_line = new GameObject( name );
+			if( go_line == null ) go_line = new GameObject( s_name );
 			if( go_line.transform.parent != go_canvas3D.transform ) go_line.transform.parent = go_canvas3D.transform;
 		}
 	}
