@@ -90,9 +90,10 @@ namespace Prime31
 		// owns it and purchaseSucceededEvent is raised; otherwise purchaseFailedEvent with the response code.
 		public static void purchaseProduct( string sku )
 		{
+			string price = FindPrice( sku );
 			if( !b_setUp )
 				GoogleIABManager.RaisePurchaseFailed( "Billing is not set up", RESPONSE_BILLING_UNAVAILABLE );
-			else if( FindPrice( sku ) == null )
+			else if( price == null )
 				GoogleIABManager.RaisePurchaseFailed( "Item unavailable: " + sku, RESPONSE_ITEM_UNAVAILABLE );
 			else if( FindOwned( sku ) != null )
 				GoogleIABManager.RaisePurchaseFailed( "Item already owned: " + sku, RESPONSE_ITEM_ALREADY_OWNED );
@@ -102,7 +103,7 @@ namespace Prime31
 			{
 				GooglePurchase purchase = new GooglePurchase( sku );
 				l_owned.Add( purchase );
-				Debug.Log( "GoogleIAB -- bought " + sku + " for " + FindPrice( sku ) );
+				Debug.Log( "GoogleIAB -- bought " + sku + " for " + price );
 				GoogleIABManager.RaisePurchaseSucceeded( purchase );
 			}
 		}

@@ -146,7 +146,6 @@ namespace UnityEngine
 
 		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
 
-
 		public static void Click() { Input.Press(KeyCode.Mouse0); }
 
 		#endregion
@@ -454,7 +453,6 @@ namespace UnityEngine
 					foreach (Component c in go.m_components.ToArray())
 						if (c is MonoBehaviour mb && mb.m_onEnabled) Send(mb, "OnLevelWasLoaded", i_level);
 		}
-
 
 		#endregion
 
