@@ -257,7 +257,7 @@ public class MissionHandler : MonoBehaviour
 	public int i_taskUnlockPrice = 2;
 	public void BtnUnlockTask_01()
 	{
-		if( o_tasks[0].en_state == MissionTaskState.Succes ) return;
+		if( o_tasks.Count < 1 || o_tasks[0].en_state == MissionTaskState.Succes ) return;
 		// The price grows with the mission: with 2 gems per step, mission 7 costs 14 gems.
 		if( Collectibles.Instance.CanBuyFromGems( i_currentMission * i_taskUnlockPrice ) )
 		{
@@ -273,7 +273,7 @@ public class MissionHandler : MonoBehaviour
 	}
 	public void BtnUnlockTask_02()
 	{
-		if( o_tasks[1].en_state == MissionTaskState.Succes ) return;
+		if( o_tasks.Count < 2 || o_tasks[1].en_state == MissionTaskState.Succes ) return;
 		if( Collectibles.Instance.CanBuyFromGems( i_currentMission * i_taskUnlockPrice ) )
 		{
 			GameMenu.Instance.SetMessageCallback( gameObject, "UnlockTask_02");
@@ -688,7 +688,7 @@ public class MissionTask
 			i_reward = int.Parse( as_reward );
 
 			// The name is split on '|' into the title, the "left" text and the failed text; except
-			// for DoNot tasks, all three parts are required.
+			// for DoNot tasks, all three parts are required, and a DoNot name without '|' has an empty "left" text.
 			string[] us_divided = as_name.Split("|"[0]);
 			if ( us_divided.Length > 1)
 			{
@@ -707,7 +707,7 @@ public class MissionTask
 				s_failed = us_divided[2];
 			}
 				
-			s_left = us_divided[1];
+			s_left = us_divided.Length > 1 ? us_divided[1] : string.Empty;
 
 			en_state = MissionTaskState.InProgress;
 			b_reset = !en_type.ToString().Contains( "Global" );

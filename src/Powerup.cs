@@ -39,9 +39,10 @@ public class Powerup : MonoBehaviour {
         v_startPos = tr_this.localPosition;
 
         f_speed = Random.Range(-2.0f, 2.0f);
-        // Random.Range with floats can return exactly 0, and doubling 0 never reaches 0.5, so this
-        // loop would never end. Otherwise it lifts a slow speed to at least 0.5 in magnitude while
-        // keeping its sign: 0.1 becomes 0.8.
+        // Random.Range with floats can return exactly 0, and doubling 0 never reaches 0.5, so 0
+        // becomes 0.5. The loop lifts a slow speed to at least 0.5 in magnitude while keeping its
+        // sign: 0.1 becomes 0.8.
+        if (f_speed == 0f) f_speed = 0.5f;
         while (Mathf.Abs(f_speed) < 0.5f) {
             f_speed *= 2.0f;
         }

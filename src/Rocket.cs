@@ -319,7 +319,13 @@ public class Rocket : MonoBehaviour {
                 GameMenu.Instance.go_outofFuel.SetActive(true);
                 SetMainThrusters(false);
                 b_enabled = false;
+                as_sounds[(int)RocketSound.DriveMain].Stop();
+                CancelInvoke("PlayFuelAlarmSound");
+                CancelInvoke("PulseFuelBarBG");
+                GameMenu.Instance.o_fuelBarBG.color = new Color(1f, 1f, 1f, 1f);
                 StartCoroutine(Global.GameOver());
+                // The alarm below would start again this step.
+                return;
             }
         }
 

@@ -52,9 +52,9 @@ public class Satellite : MonoBehaviour
         v_newPos = Quaternion.Euler(v_oldPos) * v_newPos;
 
 		tr_this.localPosition = v_newPos;
-		// Parenting after positioning keeps the computed local position relative to the first
-		// orbit parent.
-		tr_this.parent = LevelHandler.Instance.tr_orbitParents[0];
+		// Parenting without keeping the world position puts the computed local position relative
+		// to the first orbit parent.
+		tr_this.SetParent(LevelHandler.Instance.tr_orbitParents[0], false);
 
 		if (!Tutorial.Instance.isTutorial)
 		{

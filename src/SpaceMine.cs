@@ -31,7 +31,9 @@ public class SpaceMine : MonoBehaviour
 	void Start()
 	{
 		f_speed = UnityEngine.Random.Range(-2f, 2f);
-		// Doubling pushes speeds under 0.5 in magnitude to at least 0.5 while keeping the sign.
+		// Doubling pushes speeds under 0.5 in magnitude to at least 0.5 while keeping the sign; 0
+		// would never get there, so it becomes 0.5.
+		if (f_speed == 0f) f_speed = 0.5f;
 		while (Mathf.Abs(f_speed) < 0.5f)
 			f_speed *= 2f;
 
@@ -107,6 +109,10 @@ public class SpaceMine : MonoBehaviour
 
 	public void Shot(Laser o_laser)
 	{
+		// Already exploding; a shot during the fade counts nothing again.
+		if (f_explodeTimer > 0)
+			return;
+
 		// Hits 0 to 2 reflect the laser and flash the shield.
 		if (i_hits < 3)
 		{

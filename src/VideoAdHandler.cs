@@ -155,7 +155,8 @@ public class VideoAdHandler : MonoBehaviour
     {
         Debug.Log( "onAdViewedEvent. watched: " + watched + ", length: " + length );
 
-		RewardPlayer();
+		// Only a video watched to its end pays.
+		if( watched >= length ) RewardPlayer();
     }
 
 }

@@ -95,12 +95,14 @@ public class MissionTests : GameTest
 		Assert.Equal(0, Collectibles.Instance.LevelCoins);
 	}
 
-	// A "don't" task's name has no left part; its failed text is the default
-	[Fact]
-	public void DoNotTaskNameWithoutLeftPartIsSplit()
+	// A "don't" task's name has no left part, with or without the separator; its failed text is the default
+	[Theory]
+	[InlineData("Hit no mine|")]
+	[InlineData("Hit no mine")]
+	public void DoNotTaskNameWithoutLeftPartIsSplit(string as_name)
 	{
 		Load();
-		MissionTask o_task = new MissionTask("Hit no mine|", "DoNotCollideMine", "7", "3");
+		MissionTask o_task = new MissionTask(as_name, "DoNotCollideMine", "7", "3");
 		Assert.Equal(MissionTaskMethod.DoNot, o_task.en_method);
 		Assert.Equal("Hit no mine", o_task.s_name);
 		Assert.Equal("", o_task.s_left);

@@ -45,8 +45,14 @@ public class RunTests : GameTest
 	public void RunCountsDownLaunchesAndTheRocketSteersBoostsAndBrakes()
 	{
 		Load();
+		Transform tr_orbit = LevelHandler.Instance.tr_orbitParents[0];
+		tr_orbit.position += new Vector3(40f, 0f, 0f);
 		StartGame();
 		Assert.Equal(new[] { "3", "2", "1", "0" }, Countdown());
+		// the satellite orbits its parent at the mission's height
+		Satellite o_sat = Satellite.Instance;
+		Assert.Equal(o_sat.f_minOrbitHeight + (o_sat.f_maxOrbitHeight - o_sat.f_minOrbitHeight) * MissionHandler.Instance.DifficultyRate,
+			(o_sat.transform.position - tr_orbit.position).magnitude, 2);
 		Assert.False(GameMenu.Instance.o_countdownText.gameObject.activeSelf);
 		Rocket o_rocket = Rocket.Instance;
 		Assert.True(o_rocket.GetComponent<PolygonCollider2D>().enabled);
