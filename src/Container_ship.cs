@@ -86,16 +86,16 @@ public class Container_ship : MonoBehaviour {
 
 			switch(en_type) {
 				case ContainerShipType.Helmet:
-					go_current = Instantiate(GlobalParamsHolder.Instance.go_escapePodPrefab, tr_this.position + v_spawn, Quaternion.identity) as GameObject;
+					go_current = Instantiate(GlobalParamsHolder.Instance.go_escapePodPrefab, tr_this.position + v_spawn, Quaternion.identity);
 					break;
 				case ContainerShipType.Gold:
-					go_current = Instantiate(LevelHandler.Instance.go_goldMeteorPrefab, tr_this.position + v_spawn, Quaternion.identity) as GameObject;
+					go_current = Instantiate(LevelHandler.Instance.go_goldMeteorPrefab, tr_this.position + v_spawn, Quaternion.identity);
 					// Orbit is removed so the spawned meteor drifts from its push instead of
 					// orbiting.
 					Destroy(go_current.GetComponent<Orbit>());
 					break;
 				case ContainerShipType.Gem:
-					go_current = Instantiate(LevelHandler.Instance.go_crystalMeteorPrefab, tr_this.position + v_spawn, Quaternion.identity) as GameObject;
+					go_current = Instantiate(LevelHandler.Instance.go_crystalMeteorPrefab, tr_this.position + v_spawn, Quaternion.identity);
 					Destroy(go_current.GetComponent<Orbit>());
 					break;
 			}

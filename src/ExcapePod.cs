@@ -26,7 +26,7 @@ public class ExcapePod : MonoBehaviour {
 				Destroy(TutorialIndicator.Instance.gameObject);
 			}
 			
-			GameObject go_indicator = Instantiate(Tutorial.Instance.go_indicatorPrefab, tr_this.position, Quaternion.identity) as GameObject;
+			GameObject go_indicator = Instantiate(Tutorial.Instance.go_indicatorPrefab, tr_this.position, Quaternion.identity);
 			go_indicator.transform.parent = transform;
 			// The indicator becomes a child of the pod, so scale and speed are cut to a third to
 			// match the smaller object.
@@ -60,7 +60,7 @@ public class ExcapePod : MonoBehaviour {
 		int current = Collectibles.Instance.HelmetPickup();
 		GameMenu.Instance.HelmetCollected();
 		
-		GameObject go = Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, transform.position, Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, transform.position, Quaternion.identity);
 		go.GetComponent<FlyingScore>().o_text.text = current.ToString();
 
 		MissionHandler.Instance.AddIntStat(MissionTaskType.CollectHelmets, 1);

@@ -126,11 +126,11 @@ public class Laser : MonoBehaviour {
 	private void Duplicate() {
 		// Both copies use the same prefab as this shot and fly toward the first two entries of
 		// tr_duplicateTargets, which must both be set.
-		GameObject go_dup = Instantiate(GlobalParamsHolder.Instance.go_laserPrefab[i_myID], tr_this.position, tr_this.rotation) as GameObject;
+		GameObject go_dup = Instantiate(GlobalParamsHolder.Instance.go_laserPrefab[i_myID], tr_this.position, tr_this.rotation);
 		go_dup.GetComponent<Laser>().b_ignoreNeutronStar = true;
 		go_dup.GetComponent<Laser>().SetDirection(tr_duplicateTargets[0]);
 		
-		go_dup = Instantiate(GlobalParamsHolder.Instance.go_laserPrefab[i_myID], tr_this.position, tr_this.rotation) as GameObject;
+		go_dup = Instantiate(GlobalParamsHolder.Instance.go_laserPrefab[i_myID], tr_this.position, tr_this.rotation);
 		go_dup.GetComponent<Laser>().b_ignoreNeutronStar = true;
 		go_dup.GetComponent<Laser>().SetDirection(tr_duplicateTargets[1]);
 	}

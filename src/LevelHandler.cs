@@ -400,7 +400,7 @@ public class LevelHandler : MonoBehaviour {
 				continue;
 			}
 			// Picks from the first three mine variations only.
-			go_spaceMines = GameObject.Instantiate(GlobalParamsHolder.Instance.go_spaceMineVariations[UnityEngine.Random.Range(0, 3)], tr_positions[i].position, Quaternion.identity) as GameObject;
+			go_spaceMines = GameObject.Instantiate(GlobalParamsHolder.Instance.go_spaceMineVariations[UnityEngine.Random.Range(0, 3)], tr_positions[i].position, Quaternion.identity);
 			go_spaceMines.transform.parent = tr_stationaryParent;
 		}
 	}
@@ -430,7 +430,7 @@ public class LevelHandler : MonoBehaviour {
 		}
 		v_cometPos += Global.v_levelOffset;
 		v_cometTarget += Global.v_levelOffset;
-		go_obstacle = GameObject.Instantiate(GlobalParamsHolder.Instance.go_cometPrefab, v_cometPos, Quaternion.identity) as GameObject;
+		go_obstacle = GameObject.Instantiate(GlobalParamsHolder.Instance.go_cometPrefab, v_cometPos, Quaternion.identity);
 		go_obstacle.transform.parent = tr_stationaryParent;
 		go_obstacle.GetComponent<Comet>().Target = v_cometTarget;
 		

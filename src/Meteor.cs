@@ -224,12 +224,12 @@ public class Meteor : MonoBehaviour {
 				if (i_variation != go_variations.Length - 1) {
 					Collectibles.Instance.GemMined();
 
-					GameObject o_go = (GameObject)Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gem, tr_this.position, Quaternion.identity);
+					GameObject o_go = Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gem, tr_this.position, Quaternion.identity);
 					o_go.GetComponent<FlyingScore>().o_text.text = "1";
 				} else {
 					Collectibles.Instance.BigGemMined();
 
-					GameObject o_go = (GameObject)Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gem, tr_this.position, Quaternion.identity);
+					GameObject o_go = Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gem, tr_this.position, Quaternion.identity);
 					o_go.GetComponent<FlyingScore>().o_text.text = "2";
 				}
 
@@ -250,12 +250,12 @@ public class Meteor : MonoBehaviour {
 				if (i_variation != go_variations.Length - 1) {
 					Collectibles.Instance.GoldMined();
 
-					GameObject o_go = (GameObject)Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, tr_this.position, Quaternion.identity);
+					GameObject o_go = Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, tr_this.position, Quaternion.identity);
 					o_go.GetComponent<FlyingScore>().o_text.text = Collectibles.Instance.i_coinAddedMining.ToString();
 				} else {
 					Collectibles.Instance.BigGoldMined();
 
-					GameObject o_go = (GameObject)Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, tr_this.position, Quaternion.identity);
+					GameObject o_go = Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, tr_this.position, Quaternion.identity);
 					o_go.GetComponent<FlyingScore>().o_text.text = (Collectibles.Instance.i_coinAddedMining * 2).ToString();
 				}
 
@@ -318,7 +318,7 @@ public class Meteor : MonoBehaviour {
 		// from av_pos at a random speed between the min and max.
 		if (tr_this.parent.name.StartsWith("Parent")) {
 			tr_this.parent = LevelHandler.Instance.tr_stationaryParent;
-			v_myForce = (Vector2)(tr_this.position - av_pos);
+			v_myForce = tr_this.position - av_pos;
 			v_myForce.Normalize();
 			v_myForce = v_myForce * UnityEngine.Random.Range(f_minSpeed, f_maxSpeed);
 			rb_this.AddForce(v_myForce);
@@ -336,7 +336,7 @@ public class Meteor : MonoBehaviour {
 			// Gold scales with the chain counter: 10 gold at chain 3 pays 30.
 			Collectibles.Instance.MeteorDestroyed(i_goldGainOnShot * Rocket.Instance.ChainCounter);
 
-			GameObject o_go = (GameObject)Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, tr_this.position, Quaternion.identity);
+			GameObject o_go = Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, tr_this.position, Quaternion.identity);
 			o_go.GetComponent<FlyingScore>().o_text.text = Global.BigNumber((i_goldGainOnShot * Rocket.Instance.ChainCounter));
 		}
 
@@ -453,23 +453,23 @@ public class Meteor : MonoBehaviour {
 
 			// The first i_chance slots become escape pods and the rest become fractions.
 			if (i > i_chance - 1) {
-				o_go = (GameObject)Instantiate(GlobalParamsHolder.Instance.go_meteorFractionPrefab);
+				o_go = Instantiate(GlobalParamsHolder.Instance.go_meteorFractionPrefab);
 			} else {
-				o_go = (GameObject)Instantiate(GlobalParamsHolder.Instance.go_escapePodPrefab);
+				o_go = Instantiate(GlobalParamsHolder.Instance.go_escapePodPrefab);
 			}
 			
 			switch (i) {
 			case 0:
 				o_go.transform.position = tr_this.position + new Vector3(0f, 2f, 0f);
-				v_addForce = new Vector2(0, 1) * (float)UnityEngine.Random.Range(f_minSpeed, f_maxSpeed) * 2f;
+				v_addForce = new Vector2(0, 1) * UnityEngine.Random.Range(f_minSpeed, f_maxSpeed) * 2f;
 				break;
 			case 1:
 				o_go.transform.position = tr_this.position + new Vector3(2.5f, -2f, 0f);
-				v_addForce = new Vector2(0.5f, -0.7f) * (float)UnityEngine.Random.Range(f_minSpeed, f_maxSpeed) * 2f;
+				v_addForce = new Vector2(0.5f, -0.7f) * UnityEngine.Random.Range(f_minSpeed, f_maxSpeed) * 2f;
 				break;
 			case 2:
 				o_go.transform.position = tr_this.position + new Vector3(-2.5f, -2f, 0f);
-				v_addForce = new Vector2(-0.5f, -0.7f) * (float)UnityEngine.Random.Range(f_minSpeed, f_maxSpeed) * 2f;
+				v_addForce = new Vector2(-0.5f, -0.7f) * UnityEngine.Random.Range(f_minSpeed, f_maxSpeed) * 2f;
 				break;
 			}
 

@@ -229,7 +229,7 @@ public class MissionHandler : MonoBehaviour
 		// score.
 		if( aen_type.ToString().Contains("NearMiss") )
 		{
-			GameObject _flyingScore = (GameObject) Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, Rocket.Instance.RocketTransform.position ,Quaternion.identity);
+			GameObject _flyingScore = Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, Rocket.Instance.RocketTransform.position ,Quaternion.identity);
 			_flyingScore.GetComponent<FlyingScore>().o_text.text = "Near miss\n1";
 
 			Collectibles.Instance.AddLevelCoins( 1 ); 

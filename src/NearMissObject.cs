@@ -34,8 +34,8 @@ public class NearMissObject : MonoBehaviour {
 			MissionHandler.Instance.AddIntStat(en_taskType, 1);
 			// Requires MissionTaskType members with the same name plus "Global" and "Exactly";
 			// Enum.Parse throws if either is missing.
-			MissionHandler.Instance.AddIntStat((MissionTaskType)(int)Enum.Parse(typeof(MissionTaskType), en_taskType.ToString() + "Global"), 1);
-			MissionHandler.Instance.AddIntStat((MissionTaskType)(int)Enum.Parse(typeof(MissionTaskType), en_taskType.ToString() + "Exactly"), 1);
+			MissionHandler.Instance.AddIntStat((MissionTaskType)Enum.Parse(typeof(MissionTaskType), en_taskType.ToString() + "Global"), 1);
+			MissionHandler.Instance.AddIntStat((MissionTaskType)Enum.Parse(typeof(MissionTaskType), en_taskType.ToString() + "Exactly"), 1);
 
 			// Further near misses from this object are ignored for 2 seconds.
 			b_ignore = true;

@@ -30,7 +30,7 @@ public class Powerup : MonoBehaviour {
                 Destroy(TutorialIndicator.Instance.gameObject);
             }
 
-            GameObject go_newIndicator = (GameObject)Instantiate(Tutorial.Instance.go_indicatorPrefab, tr_this.position, Quaternion.identity);
+            GameObject go_newIndicator = Instantiate(Tutorial.Instance.go_indicatorPrefab, tr_this.position, Quaternion.identity);
             go_newIndicator.transform.parent = transform;
         }
         go_types[(int)en_type].SetActive(true);

@@ -677,7 +677,7 @@ public class Rocket : MonoBehaviour {
                 for (int i = 0; i < tr_laserTargets.Length; i++) {
                     // One laser is spawned per target transform, using the prefab for this ship;
                     // the powerup set of targets replaces the normal set.
-                    GameObject go_laser = (GameObject)Instantiate(GlobalParamsHolder.Instance.go_laserPrefab[i_shipID]);
+                    GameObject go_laser = Instantiate(GlobalParamsHolder.Instance.go_laserPrefab[i_shipID]);
                     go_laser.transform.position = tr_this.position;
                     go_laser.GetComponent<Laser>().SetDirection(tr_laserTargets[i]);
                 }

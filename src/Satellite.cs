@@ -61,7 +61,7 @@ public class Satellite : MonoBehaviour
 			for (int i = 0; i < tr_minePositions.Length; i ++)
 			{
 				// Each mine becomes a child of its anchor so it follows the satellite's orbit.
-				go_mine = (GameObject)Instantiate(GlobalParamsHolder.Instance.go_spaceMinePrefab, tr_minePositions[i].position, Quaternion.identity);
+				go_mine = Instantiate(GlobalParamsHolder.Instance.go_spaceMinePrefab, tr_minePositions[i].position, Quaternion.identity);
 				go_mine.transform.parent = tr_minePositions[i];
 			}
 		}
@@ -104,7 +104,7 @@ public class Satellite : MonoBehaviour
 				// bumping without helmets.
 				if (b_showText)
 				{
-					GameObject flyingInfoText = (GameObject) Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, Rocket.Instance.RocketTransform.position + new Vector3(0f, 10f, 0f), Quaternion.identity);
+					GameObject flyingInfoText = Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, Rocket.Instance.RocketTransform.position + new Vector3(0f, 10f, 0f), Quaternion.identity);
 					flyingInfoText.GetComponent<FlyingScore>().o_text.text = "Collect at least\n1 helmet";
 					b_showText = false;
 					Invoke("ResetShowText", 1f);

@@ -130,7 +130,7 @@ public class SpaceMine : MonoBehaviour
 			MissionHandler.Instance.AddIntStat(MissionTaskType.DoNotShootMines, 1);
 
 			Rocket.Instance.ObjectShot();
-			GameObject flyingInfoText = (GameObject) Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, tr_this.position, Quaternion.identity);
+			GameObject flyingInfoText = Instantiate(GlobalParamsHolder.Instance.go_flyingScore_Gold, tr_this.position, Quaternion.identity);
 			// Reward scales with the chain, e.g. chain 3 gives 30 gold.
 			flyingInfoText.GetComponent<FlyingScore>().o_text.text = Global.BigNumber(10 * Rocket.Instance.ChainCounter); 
 			Collectibles.Instance.AddLevelCoins(10 * Rocket.Instance.ChainCounter);

@@ -122,14 +122,14 @@ public class Tutorial : MonoBehaviour {
 					break;
 					case TutorialStep.CollectCoin:	
 						//gold meteor
-						GameObject goldMeteor		= (GameObject)Instantiate(LevelHandler.Instance.go_goldMeteorPrefab, Rocket.Instance.RocketTransform.position, Quaternion.identity);
+						GameObject goldMeteor		= Instantiate(LevelHandler.Instance.go_goldMeteorPrefab, Rocket.Instance.RocketTransform.position, Quaternion.identity);
 						goldMeteor.transform.parent	= LevelHandler.Instance.tr_stationaryParent;
 						// Moves the spawn 20 units diagonally toward x = 2000, y = 0. A rocket at
 						// (2500, 300) gets the gold meteor at (2480, 280).
 						goldMeteor.transform.position += GetCollectableOffset();		
 					
 						//indicator
-						go_indicator		= (GameObject)Instantiate(go_indicatorPrefab, goldMeteor.transform.position, Quaternion.identity);
+						go_indicator		= Instantiate(go_indicatorPrefab, goldMeteor.transform.position, Quaternion.identity);
 						go_indicator.transform.parent	= goldMeteor.transform;
 
 						//satellite arrow
@@ -144,7 +144,7 @@ public class Tutorial : MonoBehaviour {
 						go_shieldBar.SetActive(true);
 						
 						//unity meteor
-						GameObject unityMeteor		= (GameObject)Instantiate(LevelHandler.Instance.go_unityMeteorPrefab, Rocket.Instance.RocketTransform.position, Quaternion.identity);
+						GameObject unityMeteor		= Instantiate(LevelHandler.Instance.go_unityMeteorPrefab, Rocket.Instance.RocketTransform.position, Quaternion.identity);
 						unityMeteor.transform.parent		= LevelHandler.Instance.tr_stationaryParent;
 						// The unity meteor sits 20 below the rocket. The two fractions below sit
 						// 15 up and 15 to either side, all shifted by the same offset.
@@ -152,20 +152,20 @@ public class Tutorial : MonoBehaviour {
 						unityMeteor.transform.position	+= center + GetCollectableOffset();				
 						
 						//fractions
-						go_meteor		= (GameObject)Instantiate(GlobalParamsHolder.Instance.go_meteorFractionPrefab, Rocket.Instance.RocketTransform.position, Quaternion.identity);
+						go_meteor		= Instantiate(GlobalParamsHolder.Instance.go_meteorFractionPrefab, Rocket.Instance.RocketTransform.position, Quaternion.identity);
 						go_meteor.transform.parent	= LevelHandler.Instance.tr_stationaryParent;
 						center			= new Vector3(-15, 15, 0);					
 						go_meteor.transform.position	+= center + GetCollectableOffset();
 						
 						// go_meteor is reassigned here, so only the second fraction stays
 						// referenced.
-						go_meteor		= (GameObject)Instantiate(GlobalParamsHolder.Instance.go_meteorFractionPrefab, Rocket.Instance.RocketTransform.position, Quaternion.identity);
+						go_meteor		= Instantiate(GlobalParamsHolder.Instance.go_meteorFractionPrefab, Rocket.Instance.RocketTransform.position, Quaternion.identity);
 						go_meteor.transform.parent	= LevelHandler.Instance.tr_stationaryParent;
 						center			= new Vector3(15, 15, 0);					
 						go_meteor.transform.position	+= center + GetCollectableOffset();
 						
 						//indicator
-						go_indicator		= (GameObject)Instantiate(go_indicatorPrefab, unityMeteor.transform.position, Quaternion.identity);
+						go_indicator		= Instantiate(go_indicatorPrefab, unityMeteor.transform.position, Quaternion.identity);
 						go_indicator.transform.parent	= unityMeteor.transform;
 						
 						//satellite arrow
@@ -177,12 +177,12 @@ public class Tutorial : MonoBehaviour {
 					break;
 					case TutorialStep.ShootMeteor:
 						//meteor
-						go_meteor		= (GameObject)Instantiate(LevelHandler.Instance.go_meteorPrefab, Rocket.Instance.RocketTransform.position, Quaternion.identity);
+						go_meteor		= Instantiate(LevelHandler.Instance.go_meteorPrefab, Rocket.Instance.RocketTransform.position, Quaternion.identity);
 						go_meteor.transform.parent	= LevelHandler.Instance.tr_stationaryParent;
 						go_meteor.transform.position += GetCollectableOffset();
 						
 						//indicator
-						go_indicator		= (GameObject)Instantiate(go_indicatorPrefab, go_meteor.transform.position, Quaternion.identity);
+						go_indicator		= Instantiate(go_indicatorPrefab, go_meteor.transform.position, Quaternion.identity);
 						go_indicator.transform.parent	= go_meteor.transform;
 						
 						//satellite arrow
