@@ -16,11 +16,11 @@ public class SpaceMineParent : MonoBehaviour
 		}
 	}
 
-	private int i; void Visible()
+	void Visible()
 	{
 		o_rotateScript.enabled = true;
 
-		for (i = 0; i < go_children.Length; i ++)
+		for (int i = 0; i < go_children.Length; i ++)
 		{
 			// Children may already be destroyed, so missing ones are skipped.
 			if (go_children[i] != null)
@@ -32,7 +32,7 @@ public class SpaceMineParent : MonoBehaviour
     {
         o_rotateScript.enabled = false;
 
-        for (i = 0; i < go_children.Length; i++)
+        for (int i = 0; i < go_children.Length; i++)
         {
             if (go_children[i] != null)
                 go_children[i].SetActive(false);
