@@ -429,7 +429,7 @@ public class Meteor : MonoBehaviour {
 	void SplitMeteor() {
 		// Outside the tutorial there is a 19% roll (81-99) for escape pods; bigger meteors give
 		// more pods: over 0.9 scale gives 3, over 0.8 gives 2, otherwise 1.
-		int i_chance = 0;
+		int i_podCount = 0;
 		Vector2 v_addForce = Vector3.zero;
 
 		if (!Tutorial.Instance.isTutorial) {
@@ -437,22 +437,22 @@ public class Meteor : MonoBehaviour {
 			
 			if (i_random > 80) {
 				if (tr_this.localScale.x > 0.9f) {
-					i_chance = 3;
+					i_podCount = 3;
 				} else if (tr_this.localScale.x > 0.8f) {
-					i_chance = 2;
+					i_podCount = 2;
 				} else {
-					i_chance = 1;
+					i_podCount = 1;
 				}
 			}
 		} else {
-			i_chance = 1;
+			i_podCount = 1;
 		}
 
 		for (int i = 0; i < 3; i++) { //three split objects could be spawned. if they are not, then a visual escape pod is spawned instead
 			GameObject o_go;
 
-			// The first i_chance slots become escape pods and the rest become fractions.
-			if (i > i_chance - 1) {
+			// The first i_podCount slots become escape pods and the rest become fractions.
+			if (i > i_podCount - 1) {
 				o_go = Instantiate(GlobalParamsHolder.Instance.go_meteorFractionPrefab);
 			} else {
 				o_go = Instantiate(GlobalParamsHolder.Instance.go_escapePodPrefab);
@@ -474,7 +474,7 @@ public class Meteor : MonoBehaviour {
 			}
 
 			// In the tutorial, pods stay where they spawn.
-			if (Tutorial.Instance.isTutorial && i < i_chance) {
+			if (Tutorial.Instance.isTutorial && i < i_podCount) {
 			} else {
 				o_go.GetComponent<Rigidbody2D>().AddForce(v_addForce);
 			}

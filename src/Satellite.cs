@@ -41,7 +41,7 @@ public class Satellite : MonoBehaviour
 
 	public void GameStarted()
 	{
-		Vector3 v_oldPos = new Vector3(0f, 0f, UnityEngine.Random.Range(0f, 360f));
+		Vector3 v_randomizeRotation = new Vector3(0f, 0f, UnityEngine.Random.Range(0f, 360f));
 		Vector3 v_newPos = tr_this.localPosition;
 
         // Orbit radius scales linearly with difficulty, e.g. rate 0.5 gives 120 + 160 * 0.5 = 200.
@@ -49,7 +49,7 @@ public class Satellite : MonoBehaviour
 
         // Rotating the raised point by a random Z angle places the satellite anywhere on that
         // orbit circle.
-        v_newPos = Quaternion.Euler(v_oldPos) * v_newPos;
+        v_newPos = Quaternion.Euler(v_randomizeRotation) * v_newPos;
 
 		tr_this.localPosition = v_newPos;
 		// Parenting without keeping the world position puts the computed local position relative
