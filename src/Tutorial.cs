@@ -251,23 +251,23 @@ public class Tutorial : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The offset always points from the rocket toward x = 2000, y = 0. Values exactly on x = 2000
-	/// or y = 0 fall into the &lt;= branches.
+	/// The offset always points from the rocket toward the level centre, x = 2000, y = 0. Values
+	/// exactly on x = 2000 or y = 0 fall into the &lt;= branches.
 	/// </summary>
 	private Vector3 GetCollectableOffset() {
 		Vector3 offset		= Vector3.zero;
 		Vector3 v3_rocket	= Rocket.Instance.RocketTransform.position;
 		
-		if((v3_rocket.x - 2000) > 0 && (v3_rocket.y) > 0) {						//+x +y
+		if((v3_rocket.x - Global.v_levelOffset.x) > 0 && (v3_rocket.y) > 0) {						//+x +y
 			offset		= new Vector3(-20, -20, 0);
 		}
-		else if((v3_rocket.x - 2000) > 0 && (v3_rocket.y) <= 0) {				//+x -y
+		else if((v3_rocket.x - Global.v_levelOffset.x) > 0 && (v3_rocket.y) <= 0) {				//+x -y
 			offset		= new Vector3(-20, 20, 0);
 		}
-		else if((v3_rocket.x - 2000) <= 0 && (v3_rocket.y) <= 0) {				//-x -y			
+		else if((v3_rocket.x - Global.v_levelOffset.x) <= 0 && (v3_rocket.y) <= 0) {				//-x -y			
 			offset		= new Vector3(20, 20, 0);
 		}
-		else if((v3_rocket.x - 2000) <= 0 && (v3_rocket.y) > 0) {				//-x +y
+		else if((v3_rocket.x - Global.v_levelOffset.x) <= 0 && (v3_rocket.y) > 0) {				//-x +y
 			offset		= new Vector3(20, -20, 0);
 		}
 
