@@ -17,27 +17,27 @@ public class GamerDataHandler : MonoBehaviour
 
 	public void OpenGamecenter()
 	{
-		if (Social.localUser.authenticated)
-		{
-			Social.ShowLeaderboardUI();
-			return;
-		}
-		Social.localUser.Authenticate((bool ab_success) => {
-			if (ab_success)
-				Social.ShowLeaderboardUI();
-		});
+		ShowSignedIn(Social.ShowLeaderboardUI);
 	}
 
 	public void OpenAchievements()
 	{
+		ShowSignedIn(Social.ShowAchievementsUI);
+	}
+
+	/// <summary>
+	/// Opens the view at once while signed in, else after a successful sign-in.
+	/// </summary>
+	void ShowSignedIn(System.Action a_show)
+	{
 		if (Social.localUser.authenticated)
 		{
-			Social.ShowAchievementsUI();
+			a_show();
 			return;
 		}
 		Social.localUser.Authenticate((bool ab_success) => {
 			if (ab_success)
-				Social.ShowAchievementsUI();
+				a_show();
 		});
 	}
 
